@@ -1,0 +1,22 @@
+using CAN;
+using System.Windows.Forms;
+
+namespace CAN.CANOpen.Tools
+{
+    /// <summary>
+    /// Runs the base protocol unchanged; only the constructor is added.
+    /// </summary>
+    public class BootloaderSafety : Bootloader
+    {
+        private CANBoard board;
+        private int node;
+
+
+        public BootloaderSafety(CANBoard board, int node)
+            : base(board, node)
+        {
+            this.board = board;
+            this.node = node;
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace TestEnvironment
+{
+    /// <summary>
+    /// Library für das Test-Environment
+    /// </summary>
+    class NamespaceDoc
+    {
+    }
+}
