@@ -53,7 +53,7 @@ namespace CAN.CANOpen
         frame.length = 8;
         frame.extendedFrame = true;
         // Example: node 0x05 gives identifier 0x18EF0500.
-        frame.cobId = 0x18EF0000 | ((uint)sourceAddress << 8);
+        frame.cobId = (int)(0x18EF0000 | ((uint)sourceAddress << 8));
         board.sendObject(frame);
 
         // A null result means no reply came within the timeout.
@@ -142,7 +142,7 @@ namespace CAN.CANOpen
         // send
         frame.length = 8;
         frame.extendedFrame = true;
-        frame.cobId = 0x18EF0000 | ((uint)sourceAddress << 8);
+        frame.cobId = (int)(0x18EF0000 | ((uint)sourceAddress << 8));
         board.sendObject(frame);
 
         CANData response = buffer.PopNextOrZero(timeout);
