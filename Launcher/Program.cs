@@ -1,0 +1,26 @@
+using System;
+using System.Windows.Forms;
+using CAN;
+
+namespace Launcher
+{
+    static class Program
+    {
+        /// <summary>
+        /// Starts a board as the tools do, then lists the tools found beside this program.
+        /// </summary>
+        [STAThread]
+        static void Main()
+        {
+            Application.EnableVisualStyles();
+            Application.SetCompatibleTextRenderingDefault(false);
+            CANBoard board = SelectBoxDialog.getStartetCANBoard(true, "Launcher", typeof(LauncherForm));
+            if (board != null)
+            {
+                Application.Run(new LauncherForm(board));
+                // The tools opened by the launcher are closed with it, so the board is free to go.
+                board.free();
+            }
+        }
+    }
+}
