@@ -55,9 +55,9 @@ namespace CANMaster
         {
             bool old = tabControl1.Visible;
             tabControl1.Visible = false;
-            foreach (System.Windows.Forms.TabPage tabPage in tabControl1.TabPages)
+            foreach (T tabPage in AllTabs)
             {
-                int_DisposeTab((T)tabPage);
+                int_DisposeTab(tabPage);
             }
             tabControl1.Visible = old;
         }

@@ -17,8 +17,8 @@ namespace CANMaster.Forms
         private Timer timer1;
         private IContainer components;
         private uint multiTurnMaxValue;
-        private int stIndex;
-        private int stSubIndex;
+        private int stIndex = -1;
+        private int stSubIndex = -1;
         private Color color;
         private double showValue;
         private bool pie = true;

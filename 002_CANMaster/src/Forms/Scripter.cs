@@ -124,7 +124,7 @@ namespace CANMaster.Forms
                     catch(CompilationException cexep)
                     {
                         results = cexep.results;
-                        MessageBox.Show("Error On Compiling Test Structure. (" + results.Errors.ToString() + ")");
+                        MessageBox.Show("Error On Compiling Test Structure. (" + string.Join("\r\n", System.Linq.Enumerable.Cast<System.CodeDom.Compiler.CompilerError>(results.Errors)) + ")");
                         return true;
                     }
                     catch(ModuleLoadException)
