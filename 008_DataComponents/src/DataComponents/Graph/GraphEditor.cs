@@ -535,10 +535,10 @@ namespace DataComponents.Graph
         public void paintSingleAnalogGraph(Graph graph, Color color, string description, int steps)
         {
             this.clear();
-            // Note the Max curve is labelled [Min] and vice versa, and it is drawn 20 units
-            // lighter. The colour channels are clamped to the range 0 to 255.
-            this.addGraph(new TimeDiscreteCyclicGraph(graph, steps, TimeDiscreteCyclicGraph.DiscretizationMethod.Max), Color.FromArgb(Math.Min(255, color.R + 20), Math.Min(255, color.G + 20), Math.Min(255, color.B + 20)), "[Min]" + description);
-            this.addGraph(new TimeDiscreteCyclicGraph(graph, steps, TimeDiscreteCyclicGraph.DiscretizationMethod.Min), Color.FromArgb(Math.Max(0, color.R - 20), Math.Max(0, color.G - 20), Math.Max(0, color.B - 20)), "[Max]" + description);
+            // The Max curve is drawn 20 units lighter and the Min curve 20 units darker. The
+            // colour channels are clamped to the range 0 to 255.
+            this.addGraph(new TimeDiscreteCyclicGraph(graph, steps, TimeDiscreteCyclicGraph.DiscretizationMethod.Max), Color.FromArgb(Math.Min(255, color.R + 20), Math.Min(255, color.G + 20), Math.Min(255, color.B + 20)), "[Max]" + description);
+            this.addGraph(new TimeDiscreteCyclicGraph(graph, steps, TimeDiscreteCyclicGraph.DiscretizationMethod.Min), Color.FromArgb(Math.Max(0, color.R - 20), Math.Max(0, color.G - 20), Math.Max(0, color.B - 20)), "[Min]" + description);
 
             this.addGraph(new TimeDiscreteCyclicGraph(graph, steps, TimeDiscreteCyclicGraph.DiscretizationMethod.Standard), color, "[Avg]" + description);
         }
@@ -1131,16 +1131,16 @@ namespace DataComponents.Graph
                 TimeDiscreteCyclicGraph.TimeDiscreteCyclicGraphComplex fftResult = gComplex.fft();
 
                 // Removes the bins above the chosen harmonic, together with their mirrored
-                // partners. Bin i is paired with SamplesPerRound-1-i.
-                for (int i = 0; i < this.graph.SamplesPerRound / 2; i++)
+                // partners. Bin i is paired with SamplesPerRound-i.
+                for (int i = 0; i <= this.graph.SamplesPerRound / 2; i++)
                 {
                     if (i > input.Value)
                     {
                         fftResult.real[i] = 0;
                         fftResult.imaginary[i] = 0;
 
-                        fftResult.real[this.graph.SamplesPerRound - 1 - i] = 0;
-                        fftResult.imaginary[this.graph.SamplesPerRound - 1 - i] = 0;
+                        fftResult.real[this.graph.SamplesPerRound - i] = 0;
+                        fftResult.imaginary[this.graph.SamplesPerRound - i] = 0;
                     }
                 }
                 TimeDiscreteCyclicGraph.TimeDiscreteCyclicGraphComplex backResult = fftResult.ifft();
