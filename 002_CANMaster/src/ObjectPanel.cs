@@ -1,6 +1,5 @@
 using CAN;
 using CAN.CANOpen;
-using CAN.TestEnvironment;
 using System;
 using System.Windows.Forms;
 using System.IO;

@@ -2,8 +2,6 @@ using System;
 using System.Windows.Forms;
 using CAN.CANOpen;
 using System.Drawing;
-using CAN.TraceLog;
-using CANOpen.TraceLog;
 
 namespace CANMaster.Forms {
 	/// <summary>

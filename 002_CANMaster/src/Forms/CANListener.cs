@@ -1,8 +1,6 @@
 using CAN;
-using CAN.TestEnvironment;
 using System;
 using System.Windows.Forms;
-using FileHandler = CAN.FileHandler;
 
 namespace CANMaster.Forms {
     public class SRDOVisualizerFactory : AbstractObjectFactory {

@@ -1,6 +1,6 @@
 namespace CANMaster.Forms
 {
-    using CANMaster.Forms.Editors;
+    using global::CANMaster.Forms.Editors;
     using System;
     using System.Windows.Forms;
     using System.Xml;

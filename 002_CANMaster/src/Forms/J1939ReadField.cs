@@ -23,7 +23,7 @@ namespace CANMaster.Forms
         private int usedReadType;
         private ulong usedByteMask;
         private IContainer components;
-        private TextBox tbValue;
+        private System.Windows.Forms.TextBox tbValue;
         private Label lbLeft;
         private Label lbTop;
         private Timer timer1;
@@ -302,7 +302,7 @@ namespace CANMaster.Forms
         private void InitializeComponent()
         {
             this.components = new Container();
-            this.tbValue = new TextBox();
+            this.tbValue = new System.Windows.Forms.TextBox();
             this.lbLeft = new Label();
             this.lbTop = new Label();
             this.timer1 = new Timer(this.components);

@@ -2,7 +2,6 @@ using System;
 using System.Xml;
 using System.Windows.Forms;
 using CANMaster.Forms.Editors;
-using CANMaster.Util;
 
 namespace CANMaster.Forms
 {

@@ -1,7 +1,5 @@
 using System;
-using CAN.TraceLog;
 using System.Xml;
-using CANOpen.TraceLog;
 
 namespace CANMaster.Forms
 {
@@ -59,7 +57,7 @@ namespace CANMaster.Forms
 		}
 
 		public override System.Windows.Forms.UserControl createEditorPanel(IConfiguration configuration) {
-			CANMaster.Forms.Editors.PDOFilterEditor panel = new CANMaster.Forms.Editors.PDOFilterEditor();
+			global::CANMaster.Forms.Editors.PDOFilterEditor panel = new global::CANMaster.Forms.Editors.PDOFilterEditor();
 					// The editor panel is itself an IPDOFilter, so values are copied into it here
 					// and back out in savePropertiesFromPanel.
 					copyProperties(configuration, panel);
@@ -67,11 +65,11 @@ namespace CANMaster.Forms
 		}
 
 		public override Type getEditorPanelType() {
-			return typeof(CANMaster.Forms.Editors.PDOFilterEditor);
+			return typeof(global::CANMaster.Forms.Editors.PDOFilterEditor);
 		}
 
 		public override void savePropertiesFromPanel(IConfiguration configuration, System.Windows.Forms.UserControl panel) {
-			copyProperties((CANMaster.Forms.Editors.PDOFilterEditor)panel, configuration);
+			copyProperties((global::CANMaster.Forms.Editors.PDOFilterEditor)panel, configuration);
 		}
 
 		public override bool isPanelValid(System.Windows.Forms.UserControl panel) {

@@ -240,7 +240,7 @@ namespace CANMaster.Forms
         /// <returns>A canopen object</returns>
         public override Control createObject(Node node, ObjectDirectory od)
         {
-            CANMaster.Forms.TextBox textbox = new TextBox(node, od);
+            global::CANMaster.Forms.TextBox textbox = new TextBox(node, od);
             
             return textbox;
         }
@@ -252,7 +252,7 @@ namespace CANMaster.Forms
         public override bool isMyType(Control control)
         {
             // IsAssignableFrom means subclasses of TextBox are also claimed by this factory.
-            return typeof(CANMaster.Forms.TextBox).IsAssignableFrom(control.GetType());
+            return typeof(global::CANMaster.Forms.TextBox).IsAssignableFrom(control.GetType());
         }
 
     }

@@ -13,16 +13,16 @@ namespace CANMaster.Forms.Editors
     public class GraphicalPositionEditor : UserControl, IGraphicalPosition, IConfiguration
     {
         private Label lbSelection;
-        private TextBox tbFixedSt;
+        private System.Windows.Forms.TextBox tbFixedSt;
         private CheckBox cbPie;
         private CheckBox cbFixedST;
         private CheckBox cbShowMT;
         private Label label5;
         private Label label6;
         private Label label4;
-        private TextBox tbSTObject;
-        private TextBox tbMaxMT;
-        private TextBox tbSTIndex;
+        private System.Windows.Forms.TextBox tbSTObject;
+        private System.Windows.Forms.TextBox tbMaxMT;
+        private System.Windows.Forms.TextBox tbSTIndex;
         private CheckBox cbText;
         private ObjectDirectory od;
 
@@ -41,16 +41,16 @@ namespace CANMaster.Forms.Editors
         private void InitializeComponent()
         {
             this.lbSelection = new Label();
-            this.tbFixedSt = new TextBox();
+            this.tbFixedSt = new System.Windows.Forms.TextBox();
             this.cbPie = new CheckBox();
-            this.tbMaxMT = new TextBox();
+            this.tbMaxMT = new System.Windows.Forms.TextBox();
             this.label6 = new Label();
             this.label5 = new Label();
             this.cbShowMT = new CheckBox();
             this.label4 = new Label();
             this.cbFixedST = new CheckBox();
-            this.tbSTIndex = new TextBox();
-            this.tbSTObject = new TextBox();
+            this.tbSTIndex = new System.Windows.Forms.TextBox();
+            this.tbSTObject = new System.Windows.Forms.TextBox();
             this.cbText = new CheckBox();
             this.SuspendLayout();
             // 
@@ -196,7 +196,7 @@ namespace CANMaster.Forms.Editors
             {
                 try
                 {
-                    m = "Fixed " + Util.MyConvert.ToHex(Util.MyConvert.ToUInt(tbFixedSt.Text));
+                    m = "Fixed " + MyConvert.ToHex(MyConvert.ToUInt(tbFixedSt.Text));
                 }
                 catch (Exception) 
                 {
@@ -208,8 +208,8 @@ namespace CANMaster.Forms.Editors
 
                 try
                 {
-                    index = Util.MyConvert.ToInt(tbSTObject.Text);
-                    subIndex = Util.MyConvert.ToInt(tbSTIndex.Text);
+                    index = MyConvert.ToInt(tbSTObject.Text);
+                    subIndex = MyConvert.ToInt(tbSTIndex.Text);
                     try
                     {
                         // Sub-index 0 names the parent object itself. Any failure here, including
@@ -223,13 +223,13 @@ namespace CANMaster.Forms.Editors
                         }
 
                         m = "From Object "
-                            + Util.MyConvert.ToHex(index) + "-" + Util.MyConvert.ToHex(subIndex)
+                            + MyConvert.ToHex(index) + "-" + MyConvert.ToHex(subIndex)
                             + " (" + obj.name + ")";
                     }
                     catch (Exception)
                     {
                         m = "From Object "
-                            + Util.MyConvert.ToHex(index) + "-" + Util.MyConvert.ToHex(subIndex);
+                            + MyConvert.ToHex(index) + "-" + MyConvert.ToHex(subIndex);
                     }
                 }
                 catch (Exception)
@@ -245,7 +245,7 @@ namespace CANMaster.Forms.Editors
             {
                 try
                 {
-                    m2 = "Maximal MT Value: " + Util.MyConvert.ToHex(Util.MyConvert.ToUInt(tbMaxMT.Text));
+                    m2 = "Maximal MT Value: " + MyConvert.ToHex(MyConvert.ToUInt(tbMaxMT.Text));
                 }
                 catch (Exception)
                 {
@@ -294,12 +294,12 @@ namespace CANMaster.Forms.Editors
 
         public uint getFixedST()
         {
-            return Util.MyConvert.ToUInt(tbFixedSt.Text);
+            return MyConvert.ToUInt(tbFixedSt.Text);
         }
 
         public void setFixedST(uint value)
         {
-            tbFixedSt.Text = Util.MyConvert.ToHex(value);
+            tbFixedSt.Text = MyConvert.ToHex(value);
         }
 
         /// <summary>
@@ -312,7 +312,7 @@ namespace CANMaster.Forms.Editors
             {
                 return -1;
             }
-            return Util.MyConvert.ToInt(tbSTObject.Text);
+            return MyConvert.ToInt(tbSTObject.Text);
         }
 
         /// <summary>
@@ -321,7 +321,7 @@ namespace CANMaster.Forms.Editors
         public void setSTIndex(int index)
         {
             cbFixedST.Checked = index == -1;
-            tbSTObject.Text = Util.MyConvert.ToHex(index);
+            tbSTObject.Text = MyConvert.ToHex(index);
         }
 
         public int getSTSubIndex()
@@ -330,13 +330,13 @@ namespace CANMaster.Forms.Editors
             {
                 return -1;
             }
-            return Util.MyConvert.ToInt(tbSTIndex.Text);
+            return MyConvert.ToInt(tbSTIndex.Text);
         }
 
         public void setSTSubIndex(int subIndex)
         {
             cbFixedST.Checked = subIndex == -1;
-            tbSTIndex.Text = Util.MyConvert.ToHex(subIndex);
+            tbSTIndex.Text = MyConvert.ToHex(subIndex);
         }
 
         /// <summary>
@@ -350,7 +350,7 @@ namespace CANMaster.Forms.Editors
             {
                 try
                 {
-                    mt = Util.MyConvert.ToUInt(tbMaxMT.Text);
+                    mt = MyConvert.ToUInt(tbMaxMT.Text);
                 }
                 catch (Exception)
                 {
@@ -370,7 +370,7 @@ namespace CANMaster.Forms.Editors
         {
             // 0 unchecks Show MT, so the pair round-trips with getMaxMT.
             cbShowMT.Checked = value != 0;
-            tbMaxMT.Text = Util.MyConvert.ToHex(value);
+            tbMaxMT.Text = MyConvert.ToHex(value);
         }
 
         #endregion
