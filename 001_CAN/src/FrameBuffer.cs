@@ -160,8 +160,9 @@ namespace CAN {
 				}
 			}
 			// The event may be set from an earlier frame already taken, so the list is checked
-			// again and null can still come back early.
-			if(notifier.WaitOne(timeout,true)) {
+			// again and the wait goes on until the deadline.
+			int deadline=unchecked(Environment.TickCount+timeout);
+			while(notifier.WaitOne(timeout,true)) {
 				lock (listLock) {
 					if (frames.First!=null) {
 						CANFrame cFrame=frames.First.Value;
@@ -169,6 +170,7 @@ namespace CAN {
 						return cFrame;
 				}
 			}
+				if(timeout>=0) timeout=Math.Max(0, unchecked(deadline-Environment.TickCount));
 			}
 
 			return null;

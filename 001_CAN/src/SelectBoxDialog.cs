@@ -455,6 +455,8 @@ namespace CAN
             CANBoard board = entries[lbBoxes.SelectedIndex].createBoard(cbChannel.SelectedIndex);
             if (board == null) return null;
             board.start(getBaudrate());
+            Preferences.inst().set("lastBaudrate", cbBaudrate.SelectedIndex);
+            Preferences.inst().save();
             return board;
         }
 

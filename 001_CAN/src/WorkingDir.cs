@@ -12,7 +12,9 @@ namespace CAN
         {
             get
             {
-                return System.IO.Path.GetDirectoryName(typeof(WorkingDir).Assembly.Location) + System.IO.Path.DirectorySeparatorChar;
+                // CodeBase, not Location: a shadow-copied library (as under a test runner) keeps
+                // its original folder there.
+                return System.IO.Path.GetDirectoryName(new Uri(typeof(WorkingDir).Assembly.CodeBase).LocalPath) + System.IO.Path.DirectorySeparatorChar;
             }
         }
     }

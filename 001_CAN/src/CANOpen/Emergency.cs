@@ -4,7 +4,7 @@ using System.Text;
 
 namespace CAN.CANOpen {
 	/// <summary>
-	/// Decodes emergency frames (COB-ID 0x80 to 0xFF) and fires OnEmergency; the base buffer also
+	/// Decodes emergency frames (COB-ID 0x81 to 0xFF) and fires OnEmergency; the base buffer also
 	/// queues the same frames.
 	/// </summary>
 	public class Emergency:FrameBuffer {
@@ -41,8 +41,15 @@ namespace CAN.CANOpen {
 			board.onRXCan+=new CAN.CANBoard.onRXCanHandler(board_onRXCan);
 		}
 
+		/// <summary>
+		/// 0x080 is SYNC, not an emergency of node 0.
+		/// </summary>
+		protected override bool filterFunction(CANFrame data) {
+			return base.filterFunction(data) && (data.cobId % Constants.ADDRESS_SPACE) != 0;
+		}
+
 		private void board_onRXCan(CANFrame data, object sender) {
-            if ((data.cobId / Constants.ADDRESS_SPACE) != Constants.EMERGENCY_BASE)
+            if (!filterFunction(data))
 				return;
 
 			// Bytes 3 to 7 are the manufacturer data; the frame is read as if it always had 8 data

@@ -100,8 +100,8 @@ namespace CAN.CANOpen
       if (key.ToLower() == "DataType".ToLower())
       {
         dataType = this.getInt(value);
-        // Byte length derived from data type: codes 3 and 6 give 2, codes 4 and 8 give 4,
-        // everything else 1, including 7.
+        // Byte length derived from data type: codes 3 and 6 give 2, codes 4, 7 and 8 give 4,
+        // everything else 1.
         switch (this.dataType)
         {
           case 0x03:
@@ -109,6 +109,7 @@ namespace CAN.CANOpen
             dataLenght = 2;
             break;
           case 0x04:
+          case 0x07:
           case 0x08:
             dataLenght = 4;
             break;

@@ -165,9 +165,7 @@ namespace CAN.CANOpen
             msg.data[1] = (byte)(index % 256);
             msg.data[2] = (byte)(index / 256);
             msg.data[3] = (byte)subIndex;
-            // Only the low byte of the length is sent, so sizes of 256 or more are reported modulo
-            // 256.
-            msg.data[4] = (byte)data.Length;
+            msg.setInt((uint)data.Length, 4);
             msg.length = 8;
             msg.extendedFrame = false;
             board.sendObject(msg);

@@ -263,13 +263,11 @@ namespace CAN.VCI3
         {
             if (listOnlyMode)
             {
-                // channel here is the socket object, so its ToString() is printed rather than
-                // channelNr.
-                return "VCI3 Device - Listening Only Mode (" + device.Description + " / Channel:" + channel + "/State: " + lastCanStatus + ")";
+                return "VCI3 Device - Listening Only Mode (" + device.Description + " / Channel:" + channelNr + "/State: " + lastCanStatus + ")";
             }
             else
             {
-                return "VCI3 Device (" + device.Description + " / Channel:" + channel + "/State: " + lastCanStatus +")";
+                return "VCI3 Device (" + device.Description + " / Channel:" + channelNr + "/State: " + lastCanStatus +")";
             }
         }
 
