@@ -85,9 +85,17 @@ namespace Launcher
             {
                 return;
             }
-            ITool tool = factory.create(board);
-            openedTools.Add(tool);
-            tool.Show();
+            try
+            {
+                ITool tool = factory.create(board);
+                openedTools.Add(tool);
+                tool.Show();
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine(ex);
+                MessageBox.Show(ex.Message, "Launcher");
+            }
         }
 
         private void LauncherForm_FormClosed(object sender, FormClosedEventArgs e)
