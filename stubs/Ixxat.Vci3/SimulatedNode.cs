@@ -602,6 +602,11 @@ namespace Ixxat.Vci3
                 for (int i = 1; find(0x1003, i) != null; i++) find(0x1003, i).value = new byte[4];
             }
             if (index == 0x3000 && sub == 0) return receiveText(data);
+            if (index == 0x1017)
+            {
+                e.value = data;
+                scheduleHeartbeat();
+            }
             if ((index == 0x3001 && sub == 0) || (index == 0x1F50 && sub == 1))
             {
                 if (!bootMode) return ABORT_STATE;
