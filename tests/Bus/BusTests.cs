@@ -202,7 +202,7 @@ namespace Tests.Bus
             File.WriteAllText(bad, "S1130000285F245F2212226A000424290008237C2B\n");
             File.WriteAllBytes(bin, pattern(400, 11));
             Bootloader boot = new Bootloader(board, 1);
-            try
+            downloadAndStart(boot, () =>
             {
                 Assert.True(boot.tryConnectTarget(false, ""));
                 Assert.True(boot.checkIfActive());
@@ -216,6 +216,15 @@ namespace Tests.Bus
                 Assert.Equal(pattern(400, 11), sdo.getData(1, 0x3001, 0).data);
                 Assert.True(boot.programmHardwareVersion("HW02"));
                 Assert.Equal("HW02", sdo.getData(1, 0x3000, 7).getString());
+            });
+        }
+
+        /// <summary>Runs the download steps, then starts the firmware, which must leave boot mode.</summary>
+        private void downloadAndStart(Bootloader boot, Action download)
+        {
+            try
+            {
+                download();
                 boot.startFirmware();
                 Thread.Sleep(100);
                 Assert.False(boot.checkIfActive());
@@ -232,7 +241,7 @@ namespace Tests.Bus
             string bin = Path.Combine(Path.GetTempPath(), "bus-tests-stm32.bin");
             File.WriteAllBytes(bin, pattern(200, 13));
             BootloaderStm32 boot = new BootloaderStm32(board, 1);
-            try
+            downloadAndStart(boot, () =>
             {
                 Assert.False(boot.checkIfActive());
                 Assert.False(boot.tryConnectTarget(false, "9999"));
@@ -243,14 +252,7 @@ namespace Tests.Bus
                 Assert.True(boot.downloadFirmwareByBlock(bin, null));
                 Assert.Equal(0u, boot.getFlashStatus());
                 Assert.Equal(pattern(200, 13), sdo.getData(1, 0x1F50, 1).data);
-                boot.startFirmware();
-                Thread.Sleep(100);
-                Assert.False(boot.checkIfActive());
-            }
-            finally
-            {
-                new NMT(board).resetAndWaitForBootup(1, 1000);
-            }
+            });
         }
 
         [Fact]
