@@ -4,7 +4,7 @@ using System.Drawing;
 using CAN.CANOpen;
 using CAN;
 using System.Collections.Generic;
-using CANOpenTracer;
+using CANErrorFrame = CANOpenTracerName.CANOpenTracer.CANErrorFrame;
 
 namespace CANOpenTracerName
 {

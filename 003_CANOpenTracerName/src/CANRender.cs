@@ -1,6 +1,6 @@
 using System.Drawing;
 using CAN;
-using CANOpenTracer;
+using CANErrorFrame = CANOpenTracerName.CANOpenTracer.CANErrorFrame;
 
 namespace CANOpenTracerName
 {

@@ -78,7 +78,7 @@ namespace CANOpenTracerName
 
 		public CANBoard.CanError getErrorType(string[] splitt)
 		{
-			return CANBoard.CanError.CAN_ERR_NONE;
+			return CANBoard.CanError.NoError;
 		}
 	}
 
@@ -131,7 +131,7 @@ namespace CANOpenTracerName
 		public CANBoard.CanError getErrorType(string[] splitt)
 		{
 			if (splitt[2] != "e")
-				return CANBoard.CanError.CAN_ERR_NONE;
+				return CANBoard.CanError.NoError;
 			// For e lines, field 4 holds a CanError member name rather than a data byte. An
 			// unknown name makes Enum.Parse throw.
 			return (CANBoard.CanError)Enum.Parse(typeof(CANBoard.CanError), splitt[4]);

@@ -505,4 +505,19 @@ namespace CANOpenTracerName {
 
 	}
 
+	public class TraceToFileFactory : IToolFactory, IToolInformation {
+
+		public ITool create(CANBoard board) {
+			return new TraceToFile(board);
+		}
+		public string getName() {
+			return "TraceToFile";
+		}
+
+		public double getPriority() {
+			return 0.65;
+		}
+
+	}
+
 }

@@ -1,0 +1,241 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using CAN;
+using CAN.CANOpen;
+using CANOpenTracerName;
+using Xunit;
+
+namespace Tests.Tracer
+{
+    /// <summary>
+    /// The tracer's jobs driven through its windows: handlers are invoked as the buttons would,
+    /// file dialogs are answered by typing the file name and pressing the accept button.
+    /// </summary>
+    public class TracerTests
+    {
+        static T field<T>(object o, string name)
+        {
+            return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+        }
+
+        static object call(object o, string name, params object[] args)
+        {
+            return o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, args);
+        }
+
+        static void click(object form, string handler)
+        {
+            call(form, handler, form, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// Answers the next file dialog the way a user does: file name typed in, accept pressed.
+        /// </summary>
+        static void answerFileDialog(string path)
+        {
+            Timer timer = new Timer { Interval = 200 };
+            timer.Tick += delegate
+            {
+                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f.AcceptButton != null);
+                if (dialog == null) return;
+                timer.Stop();
+                ComboBox name = all(dialog).OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown);
+                name.Text = path;
+                dialog.AcceptButton.PerformClick();
+            };
+            timer.Start();
+        }
+
+        static IEnumerable<Control> all(Control parent)
+        {
+            foreach (Control c in parent.Controls)
+            {
+                yield return c;
+                foreach (Control d in all(c)) yield return d;
+            }
+        }
+
+        static CANFrame frame(int cobId, params byte[] data)
+        {
+            CANFrame f = new CANFrame();
+            f.cobId = cobId;
+            f.length = data.Length;
+            Array.Copy(data, f.data, data.Length);
+            return f;
+        }
+
+        static List<CANFrame> trace(CANOpenTracerName.CANOpenTracer tracer)
+        {
+            return field<LinkedList<CANFrame>>(tracer, "dataList").ToList();
+        }
+
+        static string text(CANFrame f)
+        {
+            CANOpenTracerName.CANOpenTracer.CANErrorFrame e = f as CANOpenTracerName.CANOpenTracer.CANErrorFrame;
+            return f.timestamp + " " + (e != null ? "e " + e.error : f.cobId.ToString("X3") + (f.rtr ? " r " : " d ") + f.length + " " + BitConverter.ToString(f.data, 0, f.rtr ? 0 : f.length));
+        }
+
+        [Fact]
+        public void CANOpenRenderDecodesNmtSdoPdoEmcyHeartbeatAndLss()
+        {
+            string eds = Path.GetTempFileName();
+            File.WriteAllText(eds, "[1018]\r\nParameterName=Identity Object\r\n[1018sub1]\r\nParameterName=Vendor-ID\r\n");
+            CANOpenRender render = new CANOpenRender(new ObjectDirectory(eds));
+            Bitmap row = new Bitmap(1600, 20);
+            Graphics g = Graphics.FromImage(row);
+            CANFrame rtr = frame(0x705, 0);
+            rtr.rtr = true;
+            object[][] cases = {
+                new object[] { frame(0x000, 0x01, 0x05), Color.LightPink, "getNMTDescription", "Start Communication" },
+                new object[] { frame(0x000, 0x82, 0x00), Color.LightPink, "getNMTDescription", "Reset Communication" },
+                new object[] { frame(0x605, 0x40, 0x18, 0x10, 0x01, 0, 0, 0, 0), Color.LightGreen, "getSDODescription", "Vendor-ID / 0x1018-01 Upload Data " },
+                new object[] { frame(0x585, 0x43, 0x18, 0x10, 0x00, 0x78, 0x56, 0x34, 0x12), Color.GreenYellow, "getSDODescription", "Identity Object / 0x1018-00 Upload Data 0x12345678" },
+                new object[] { frame(0x585, 0x80, 0x00, 0x20, 0x00, 0x00, 0x00, 0x02, 0x06), Color.Green, "getSDODescription", "0x2000-00 ABORT: " + SDO.getSDOAbortCode(0x06020000) },
+                new object[] { frame(0x185, 0x34, 0x12), Color.LightBlue, "getPDODescription", "0x1234" },
+                new object[] { frame(0x205, 0x01), Color.Cyan, "getPDODescription", "0x01" },
+                new object[] { frame(0x085, 0x10, 0x81, 0x11, 0x01, 0x02, 0x03, 0x04, 0), Color.Red, "getEmergencyDesription", "Error code: 0x8110 " + Emergency.getEmergencyCode(0x8110) + " / Register : 0x11 / Manufactor: 0x02010403" },
+                new object[] { frame(0x705, 0x85), Color.Orange, "getGuardingDescription", "State: Operational / Toggle Bit: 1" },
+                new object[] { frame(0x705, 0x00), Color.Orange, "getGuardingDescription", "State: BootUp Event / Toggle Bit: 0" },
+                new object[] { rtr, Color.Orange, "getGuardingDescription", "RTR" },
+                new object[] { frame(0x7E5, 0x04, 0x01), Color.Yellow, "getLSSMasterDescription", "Switch Mode Globale: Configuration" },
+                new object[] { frame(0x7E5, 0x11, 0x05), Color.Yellow, "getLSSMasterDescription", "Set Node Id To 5" },
+                new object[] { frame(0x7E4, 0x11, 0x00), Color.LightYellow, "getLSSSlaveDescription", "Command Response: No Error" },
+                new object[] { frame(0x7E4, 0x5E, 0x05), Color.LightYellow, "getLSSSlaveDescription", "Node Id: 5" },
+            };
+            foreach (object[] c in cases)
+            {
+                CANFrame f = (CANFrame)c[0];
+                render.drawLine(g, 0, row.Width, SystemFonts.DefaultFont, f);
+                Assert.Equal(((Color)c[1]).ToArgb(), row.GetPixel(row.Width - 5, 5).ToArgb());
+                object[] args = (string)c[2] == "getSDODescription" ? new object[] { f, f.cobId } : new object[] { f };
+                Assert.Equal((string)c[3], call(render, (string)c[2], args));
+            }
+            File.Delete(eds);
+        }
+
+        [Fact]
+        public void LiveTraceExportsAndImportsTheSameFrames()
+        {
+            DummyCANBoard board = new DummyCANBoard();
+            MainFrame main = new MainFrame(board);
+            main.Show();
+            CANOpenTracerName.CANOpenTracer tracer = field<CANOpenTracerName.CANOpenTracer>(main, "userControl12");
+            CANFrame before = frame(0x185, 1);
+            board.fireOnRXCan(before, null);
+            field<CheckBox>(main, "checkBox2").Checked = true;
+            CANFrame rx = frame(0x185, 0x01, 0xAB, 0x10);
+            rx.timestamp = 12345678000;
+            CANFrame tx = frame(0x705, 0);
+            tx.rtr = true;
+            tx.timestamp = 5;
+            board.fireOnRXCan(rx, null);
+            board.fireOnTXCan(tx, null);
+            board.fireOnErrorCan(CANBoard.CanError.Stuff, 77);
+            List<CANFrame> traced = trace(tracer);
+            Assert.Equal(new[] { rx, tx }, traced.Take(2));
+            Assert.Equal(3, traced.Count);
+
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".csv");
+            answerFileDialog(file);
+            click(main, "button3_Click");
+            Assert.Equal("12345678000;185;d;3;01 AB 10 \n5;705;r;1;00 \n77;0;e;0;Stuff\n", File.ReadAllText(file).Replace("\r\n", "\n"));
+
+            click(main, "button1_Click_1");
+            Assert.Empty(trace(tracer));
+            click(main, "button2_Click");
+            FileFormatDialog import = Application.OpenForms.OfType<FileFormatDialog>().Single();
+            answerFileDialog(file);
+            click(import, "button1_Click");
+            Assert.Equal(traced.Select(text), trace(tracer).Select(text));
+            Assert.Contains("1 Data-Frames added\r\n1 RTR-Frames added\r\n1 Error-Frames added", field<TextBox>(import, "textBox3").Text);
+            import.Close();
+            main.Close();
+            File.Delete(file);
+        }
+        const string candumpFormatter = @"using System;
+using CAN;
+namespace CANOpenTracerName {
+    public class Candump : FileFormatter {
+        public string preFormatLine(string line) { return line.Replace(""#"", "" ""); }
+        public char[] getDelimiters() { return new char[] { ' ' }; }
+        public int getCOBID(string[] split) { return Convert.ToInt32(split[0], 16); }
+        public bool getRTR(string[] split) { return false; }
+        public int getLength(string[] split) { return split[1].Length / 2; }
+        public byte getData(string[] split, int nr) { return Convert.ToByte(split[1].Substring(2 * nr, 2), 16); }
+        public ulong getTimeStamp(string[] split) { return 0; }
+        public bool showFrame(int cobId, CANData frame, ulong timespamp) { return cobId != 0x80; }
+        public CANBoard.CanError getErrorType(string[] split) { return CANBoard.CanError.NoError; }
+    }
+}";
+
+        [Fact]
+        public void UserFormatterIsCompiledSavedAndUsed()
+        {
+            CANOpenTracerName.CANOpenTracer tracer = new CANOpenTracerName.CANOpenTracer();
+            FileFormatDialog dialog = new FileFormatDialog(tracer);
+            dialog.Show();
+            field<TabControl>(dialog, "tabControl1").SelectedIndex = 2;
+            field<AIMS.Libraries.CodeEditor.CodeEditorControl>(dialog, "codeEditor").Document.Text = candumpFormatter;
+            string name = "candump" + Guid.NewGuid().ToString("N");
+            field<ComboBox>(dialog, "comboBox1").Text = name;
+            click(dialog, "button3_Click");
+            Assert.Equal(candumpFormatter, File.ReadAllText(WorkingDir.Path + "Formatters" + Path.DirectorySeparatorChar + name + ".formatter.txt"));
+            Assert.Contains(name, field<ComboBox>(dialog, "comboBox1").Items.Cast<string>());
+
+            string file = Path.GetTempFileName();
+            File.WriteAllText(file, "185#01AB10\n080#00\nnot a frame\n");
+            answerFileDialog(file);
+            click(dialog, "button1_Click");
+            Assert.Equal(new[] { "0 185 d 3 01-AB-10" }, trace(tracer).Select(text));
+            Assert.Contains("Compile OK\r\nReading File... DONE\r\n  2 Lines Read / 1 Lines Ignored\r\n1 Data-Frames added", field<TextBox>(dialog, "textBox3").Text);
+            dialog.Close();
+            File.Delete(file);
+            File.Delete(WorkingDir.Path + "Formatters" + Path.DirectorySeparatorChar + name + ".formatter.txt");
+        }
+
+        [Fact]
+        public void UserFormatterCompileErrorIsReported()
+        {
+            FileFormatDialog dialog = new FileFormatDialog(new CANOpenTracerName.CANOpenTracer());
+            field<TabControl>(dialog, "tabControl1").SelectedIndex = 2;
+            field<AIMS.Libraries.CodeEditor.CodeEditorControl>(dialog, "codeEditor").Document.Text = candumpFormatter.Replace("return false;", "return 0;");
+            click(dialog, "button1_Click");
+            string output = field<TextBox>(dialog, "textBox3").Text;
+            Assert.EndsWith("Error while compiling\r\n", output);
+            Assert.Contains("error CS", output);
+            dialog.Dispose();
+        }
+
+        [Fact]
+        public void TraceToFileWritesEveryFrameAndLogsDetectedEvents()
+        {
+            DummyCANBoard board = new DummyCANBoard();
+            IToolFactory factory = new TraceToFileFactory();
+            TraceToFile tool = (TraceToFile)factory.create(board);
+            tool.Show();
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".csv");
+            field<TextBox>(tool, "textBox1").Text = file;
+            AIMS.Libraries.CodeEditor.CodeEditorControl code = field<AIMS.Libraries.CodeEditor.CodeEditorControl>(tool, "tbCode");
+            code.Document.Text = code.Document.Text.Replace("return false;", "return frame.cobId == 0x705;");
+            CheckBox traceToFile = field<CheckBox>(tool, "checkBox1");
+            traceToFile.Checked = true;
+            Assert.False(code.Enabled);
+            board.fireOnRXCan(frame(0x185, 0x01, 0x02), null);
+            board.fireOnTXCan(frame(0x705, 0x05), null);
+            board.fireOnErrorCan(CANBoard.CanError.Bit, 9);
+            traceToFile.Checked = false;
+            Application.DoEvents();
+            Assert.Equal("0;185;d;2;01 02 \n0;705;d;1;05 \n9;0;e;0;Bit\n", File.ReadAllText(file).Replace("\r\n", "\n"));
+            string log = field<TextBox>(tool, "tbLog").Text;
+            Assert.Contains("  Frame Nr: 1\r\n  Frame Inhalt: 0x705", log);
+            Assert.DoesNotContain("Frame Nr: 0", log);
+            tool.Close();
+            File.Delete(file);
+        }
+    }
+}
