@@ -91,7 +91,7 @@ namespace CANMaster
 
 	private void createComponentsMenu () {
 	    adToolStripMenuItem.DropDownItems.Clear ();
-	    // Items 1 to 9 get Ctrl+1 to Ctrl+9, the tenth gets the Ctrl+Space combination, and every
+	    // Items 1 to 9 get Ctrl+1 to Ctrl+9, the tenth gets Ctrl+Shift+Space, and every
 	    // later item has no shortcut.
 	    int shortCutiCounter = 1;                       // first shortcut key == Ctrl+1
 	    foreach (var var in ObjectPanelLoader.getRegisteredFactories ()) {
@@ -108,7 +108,7 @@ namespace CANMaster
 		    shortCutiCounter++;
 		}
 		else if (shortCutiCounter == 10) {
-		    tsmi.ShortcutKeys = Keys.ShiftKey | Keys.Space | Keys.Control;
+		    tsmi.ShortcutKeys = Keys.Shift | Keys.Space | Keys.Control;
 		    shortCutiCounter++;
 		}
 
@@ -195,7 +195,7 @@ namespace CANMaster
 			message += "Stopped";
 			break;
 
-		    case Guarding.GuardingState.Preoperational:
+		    case Guarding.GuardingState.Peroperational:
 			message += "Peroperational";
 			break;
 
@@ -901,7 +901,7 @@ namespace CANMaster
 		return;
 	    }
 
-	    foreach (Control c in tabControl1.SelectedTab.Controls) {
+	    foreach (Control c in new System.Collections.ArrayList (tabControl1.SelectedTab.Controls)) {
 		if (typeof(ChangeableComponent).IsAssignableFrom (c.GetType ())) {
 		    if (((ChangeableComponent)c).MultiSelection) {
 			c.Parent.Controls.Remove (c);
