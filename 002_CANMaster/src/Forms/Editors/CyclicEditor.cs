@@ -25,14 +25,14 @@ namespace CANMaster.Forms.Editors
             // 
             // label1
             // 
-            this.label1.Location = new Point(3, 6);
+            this.label1.AutoSize = true;
+            this.label1.Location = new Point(3, 9);
             this.label1.Name = "label1";
-            this.label1.Size = new Size(180, 20);
             this.label1.Text = "Cycle Time in ms (0 = Single Shot)";
             // 
             // tbCycleTime
             // 
-            this.tbCycleTime.Location = new Point(186, 3);
+            this.tbCycleTime.Location = new Point(3, 25);
             this.tbCycleTime.Name = "tbCycleTime";
             this.tbCycleTime.Size = new Size(80, 20);
             this.tbCycleTime.TabIndex = 0;
@@ -42,7 +42,7 @@ namespace CANMaster.Forms.Editors
             this.Controls.Add(this.label1);
             this.Controls.Add(this.tbCycleTime);
             this.Name = "CyclicEditor";
-            this.Size = new Size(280, 30);
+            this.Size = new Size(220, 51);
             this.ResumeLayout(false);
             this.PerformLayout();
         }
