@@ -312,7 +312,7 @@ namespace ConfigurationMaster
                     }
                     catch (Exception ex)
                     {
-                        errorLog += ex.Message + " Item: 0x" + entry.index.ToString() + "-0x" + entry.subIndex.ToString() + " Value: " + entry.parameterValue.ToString() + "\r\n";
+                        errorLog += ex.Message + " Item: 0x" + entry.index.ToString("X") + "-0x" + entry.subIndex.ToString("X") + " Value: " + entry.parameterValue.ToString() + "\r\n";
                         errorOccured = true;
                     }
                 }

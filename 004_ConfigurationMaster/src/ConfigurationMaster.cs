@@ -222,7 +222,7 @@ namespace ConfigurationMaster
                     }
                     else
                     {
-                        MessageBox.Show("No DCF File selected", "EDS File Select", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        MessageBox.Show("No DCF File selected", "DCF File Select", MessageBoxButtons.OK, MessageBoxIcon.Error);
                         return;
                     }
                 }
