@@ -70,10 +70,12 @@ namespace Tests.Library
         public void PreferencesDefaultsValuesAndSave()
         {
             Preferences prefs = Preferences.inst();
-            prefs.registerDefaultValue("libraryTestHex", "0x10");
-            Assert.Equal(16, prefs.getInt("libraryTestHex"));
-            prefs.set("libraryTestHex", "12");
-            Assert.Equal(12, prefs.get<int>("libraryTestHex"));
+            // Set keys outlive the test in preferences.xml; the default-only key is never stored.
+            prefs.registerDefaultValue("libraryTestDefault", "0x10");
+            Assert.Equal(16, prefs.getInt("libraryTestDefault"));
+            prefs.registerDefaultValue("libraryTestValue", "5");
+            prefs.set("libraryTestValue", "12");
+            Assert.Equal(12, prefs.get<int>("libraryTestValue"));
             prefs.setKeyAsCSV("libraryTestList", new System.Collections.Generic.List<string> { "a", "b" });
             Assert.Equal(new[] { "a", "b" }, prefs.getValuesFromCSVKey("libraryTestList"));
             Assert.Throws<NotSupportedException>(() => prefs.get("libraryTestMissing"));
