@@ -55,6 +55,7 @@ namespace CANMaster.Forms
             this.Name = "TRBTable";
             this.Size = new Size(400, 200);
             this.ResumeLayout(false);
+            this.PerformLayout();
         }
 
         private void btRead_Click(object sender, EventArgs e)
