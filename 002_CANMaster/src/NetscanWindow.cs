@@ -68,7 +68,7 @@ namespace CANMaster
             cbNmtMode.Location = new Point(12, 41);
             cbNmtMode.Name = "cbNmtMode";
             cbNmtMode.Size = new Size(246, 20);
-            cbNmtMode.Text = "NMT Mode (reset all nodes, wait for boot-up)";
+            cbNmtMode.Text = "NMT Mode (reset, wait for boot-ups)";
             // 
             // lbNodes
             // 
