@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Threading;
 using System.Windows.Forms;
 using CAN;
+using CANOpen = CAN.CANOpen;
 using System.IO;
 
 namespace FirmwareMaster
@@ -213,9 +214,7 @@ namespace FirmwareMaster
         this.currentUnit = currentUnit;
         startDownloadingProgrammingUnit(currentUnit);
       }
-      // The form is unlocked right after the first download is started, whether or not one was
-      // found.
-      lockForm(false);
+      // The form stays locked while programming; unitFinished or Stop unlocks it.
     }
 
     private void startDownloadingProgrammingUnit(ProgrammingUnit unit)
