@@ -62,12 +62,9 @@ namespace CANOpenTracerName {
 		}
 
 		public void startTracerfromMaster(String edsFiletoSelect) {
-			// The bound is the string length of the first file name, not the row count.
-			for (int i = 0; i < fileNameTable[0,0].Length; i++) {
-				if (fileNameTable[i, 0] == edsFiletoSelect) {
-					comboBox1.SelectedIndex = comboBox1.Items.IndexOf(fileNameTable[i, 1]);
-				}
-			}
+			// The file is looked up under the name the list shows for it, so files missing from
+			// fileNameTable are selected too.
+			comboBox1.SelectedIndex = comboBox1.Items.IndexOf(buildListName(edsFiletoSelect));
 			// Checking the box fires checkBox2_CheckedChanged, which sets Running on the tracer.
 			checkBox2.Checked = true; //start the Tracer
 

@@ -7,6 +7,8 @@ using System.Reflection;
 using System.Windows.Forms;
 using CAN;
 using CAN.CANOpen;
+using CAN.VCI3;
+using System.Threading;
 using CANOpenTracerName;
 using Xunit;
 
@@ -18,12 +20,12 @@ namespace Tests.Tracer
     /// </summary>
     public class TracerTests
     {
-        static T field<T>(object o, string name)
+        internal static T field<T>(object o, string name)
         {
             return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
         }
 
-        static object call(object o, string name, params object[] args)
+        internal static object call(object o, string name, params object[] args)
         {
             return o.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, args);
         }
@@ -38,7 +40,7 @@ namespace Tests.Tracer
         /// </summary>
         static void answerFileDialog(string path)
         {
-            Timer timer = new Timer { Interval = 200 };
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 200 };
             timer.Tick += delegate
             {
                 Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f.AcceptButton != null);
@@ -60,7 +62,7 @@ namespace Tests.Tracer
             }
         }
 
-        static CANFrame frame(int cobId, params byte[] data)
+        internal static CANFrame frame(int cobId, params byte[] data)
         {
             CANFrame f = new CANFrame();
             f.cobId = cobId;
@@ -69,12 +71,12 @@ namespace Tests.Tracer
             return f;
         }
 
-        static List<CANFrame> trace(CANOpenTracerName.CANOpenTracer tracer)
+        internal static List<CANFrame> trace(CANOpenTracerName.CANOpenTracer tracer)
         {
             return field<LinkedList<CANFrame>>(tracer, "dataList").ToList();
         }
 
-        static string text(CANFrame f)
+        internal static string text(CANFrame f)
         {
             CANOpenTracerName.CANOpenTracer.CANErrorFrame e = f as CANOpenTracerName.CANOpenTracer.CANErrorFrame;
             return f.timestamp + " " + (e != null ? "e " + e.error : f.cobId.ToString("X3") + (f.rtr ? " r " : " d ") + f.length + " " + BitConverter.ToString(f.data, 0, f.rtr ? 0 : f.length));
@@ -236,6 +238,43 @@ namespace CANOpenTracerName {
             Assert.DoesNotContain("Frame Nr: 0", log);
             tool.Close();
             File.Delete(file);
+        }
+    }
+
+    /// <summary>
+    /// The tracer as CANMaster opens it, on channel 0 of the virtual bus; channel 1 and the
+    /// simulated node (id 1) make the traffic.
+    /// </summary>
+    [Collection("Bus")]
+    public class TracerBusTests
+    {
+        [Fact]
+        public void StartedFromMasterDecodesTheNodesEdsAndTracesOtherChannels()
+        {
+            CANBoard board = new VCI3Driver().listBoards()[0].createBoard(0);
+            CANBoard other = new VCI3Driver().listBoards()[0].createBoard(1);
+            board.start(new Baudrate(125));
+            other.start(new Baudrate(125));
+            MainFrame main = new MainFrame(board);
+            CANOpenTracerName.CANOpenTracer tracer = TracerTests.field<CANOpenTracerName.CANOpenTracer>(main, "userControl12");
+            try
+            {
+                // SimulatedNode.eds is not in the tracer's table of known files.
+                main.startTracerfromMaster("SimulatedNode.eds");
+                Assert.Equal("SimulatedNode.eds", TracerTests.field<ComboBox>(main, "comboBox1").SelectedItem);
+                Assert.IsType<CANOpenRender>(TracerTests.field<ICANDataRender>(tracer, "colorizer"));
+                other.sendObject(TracerTests.frame(0x601, 0x40, 0x00, 0x10, 0x00, 0, 0, 0, 0));
+                for (int i = 0; i < 40 && !TracerTests.trace(tracer).Any(f => f.cobId == 0x581); i++) Thread.Sleep(50);
+                // The node's boot-up (701) may come first.
+                Assert.Equal(new[] { "601 d 8 40-00-10-00-00-00-00-00", "581 d 8 43-00-10-00-92-01-00-00" },
+                    TracerTests.trace(tracer).Where(f => f.cobId != 0x701).Select(f => TracerTests.text(f).Substring(TracerTests.text(f).IndexOf(' ') + 1)));
+            }
+            finally
+            {
+                main.Dispose();
+                other.free();
+                board.free();
+            }
         }
     }
 }
