@@ -281,14 +281,19 @@ namespace Tests.CANMasterMain
         }
 
         [Fact]
-        public void RemoveObjectRemovesEverySelectedObject()
+        public void AddObjectMenuCreatesEveryKindAndRemoveObjectRemovesEverySelectedObject()
         {
             click(master, "newControlToolStripMenuItem_Click");
             ToolStripMenuItem add = member<ToolStripMenuItem>(master, "adToolStripMenuItem");
-            ToolStripMenuItem label = add.DropDownItems.Cast<ToolStripMenuItem>().SelectMany(g => g.DropDownItems.Cast<ToolStripMenuItem>()).First(i => i.Tag is LabelFactory);
-            for (int i = 0; i < 4; i++) label.PerformClick();
+            List<ToolStripMenuItem> items = add.DropDownItems.Cast<ToolStripMenuItem>().SelectMany(g => g.DropDownItems.Cast<ToolStripMenuItem>()).ToList();
+            Assert.Equal(ObjectPanelLoader.getRegisteredFactories().Count(), items.Count);
+            foreach (ToolStripMenuItem item in items)
+                item.PerformClick();
             ObjectPanel panel = tabs.SelectedTab;
-            Assert.Equal(4, panel.Controls.Count);
+            // Each new object is put in front, so the panel lists them in reverse menu order.
+            Assert.Equal(Enumerable.Reverse(items).Select(i => i.Tag), panel.Controls.Cast<Control>().Select(c => ObjectPanelLoader.getFactory(c)));
+            Assert.DoesNotContain(panel.Controls.Cast<Control>(), a => panel.Controls.Cast<Control>().Any(b => a != b && a.Bounds.IntersectsWith(b.Bounds)));
+
             click(master, "arrangeObjectsToolStripMenuItem_Click");
             foreach (ChangeableComponent c in panel.Controls) c.MultiSelection = true;
             click(master, "removeObjectToolStripMenuItem_Click");
