@@ -159,7 +159,7 @@ namespace Tests.CANMasterMain
         }
 
         [Fact]
-        public void NodeIdBoxAndNmtButtonsShowTheNodesBootUp()
+        public void NodeIdBoxNmtButtonsAndEmergencyShowTheNodesMessages()
         {
             System.Windows.Forms.TextBox nodeId = member<System.Windows.Forms.TextBox>(master, "textBox1");
             nodeId.Text = "0x";
@@ -170,6 +170,16 @@ namespace Tests.CANMasterMain
             Label nmt = member<Label>(master, "lbNMTState");
             waitFor(() => nmt.Text == "1: Boot Up", 2000);
             Assert.Equal("1: Boot Up", nmt.Text);
+
+            // Operational, the node answers a too short RPDO 1 with an emergency.
+            click(master, "button1_Click");     // Start
+            CANFrame rpdo = new CANFrame();
+            rpdo.cobId = 0x201;
+            rpdo.length = 1;
+            board.sendObject(rpdo);
+            Label emergency = member<Label>(master, "lbEmergencyState");
+            waitFor(() => emergency.Text.StartsWith("1: "), 2000);
+            Assert.Equal("1: " + Emergency.getEmergencyCode(0x8210), emergency.Text);
         }
 
         [Fact]
