@@ -36,14 +36,15 @@ namespace Tests.Tracer
         }
 
         /// <summary>
-        /// Answers the next file dialog the way a user does: file name typed in, accept pressed.
+        /// Answers the next file dialog (Mono's file dialog window) the way a user does: file name
+        /// typed in, accept pressed.
         /// </summary>
         static void answerFileDialog(string path)
         {
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 200 };
             timer.Tick += delegate
             {
-                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f.AcceptButton != null);
+                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f.AcceptButton != null && f.GetType().Name == "DialogForm");
                 if (dialog == null) return;
                 timer.Stop();
                 ComboBox name = all(dialog).OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown);
