@@ -224,8 +224,16 @@ namespace CANOpenTracerName {
             string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".csv");
             field<TextBox>(tool, "textBox1").Text = file;
             AIMS.Libraries.CodeEditor.CodeEditorControl code = field<AIMS.Libraries.CodeEditor.CodeEditorControl>(tool, "tbCode");
-            code.Document.Text = code.Document.Text.Replace("return false;", "return frame.cobId == 0x705;");
+            string template = code.Document.Text;
             CheckBox traceToFile = field<CheckBox>(tool, "checkBox1");
+            // Compiles, but no class implements IEventDetector: logging does not start.
+            code.Document.Text = template.Replace(" : IEventDetector", "");
+            traceToFile.Checked = true;
+            Assert.False(traceToFile.Checked);
+            Assert.Contains("Es kann keine EventDetector Klasse gefunden werden!", field<TextBox>(tool, "tbConsole").Text);
+            Assert.False(File.Exists(file));
+
+            code.Document.Text = template.Replace("return false;", "return frame.cobId == 0x705;");
             traceToFile.Checked = true;
             Assert.False(code.Enabled);
             board.fireOnRXCan(frame(0x185, 0x01, 0x02), null);
