@@ -187,7 +187,10 @@ namespace CANOpenTracerName {
             string name = "candump" + Guid.NewGuid().ToString("N");
             field<ComboBox>(dialog, "comboBox1").Text = name;
             click(dialog, "button3_Click");
-            Assert.Equal(candumpFormatter, File.ReadAllText(WorkingDir.Path + "Formatters" + Path.DirectorySeparatorChar + name + ".formatter.txt"));
+            string saved = WorkingDir.Path + "Formatters" + Path.DirectorySeparatorChar + name + ".formatter.txt";
+            string savedText = File.ReadAllText(saved);
+            File.Delete(saved);
+            Assert.Equal(candumpFormatter, savedText);
             Assert.Contains(name, field<ComboBox>(dialog, "comboBox1").Items.Cast<string>());
 
             string file = Path.GetTempFileName();
@@ -198,7 +201,6 @@ namespace CANOpenTracerName {
             Assert.Contains("Compile OK\r\nReading File... DONE\r\n  2 Lines Read / 1 Lines Ignored\r\n1 Data-Frames added", field<TextBox>(dialog, "textBox3").Text);
             dialog.Close();
             File.Delete(file);
-            File.Delete(WorkingDir.Path + "Formatters" + Path.DirectorySeparatorChar + name + ".formatter.txt");
         }
 
         [Fact]
