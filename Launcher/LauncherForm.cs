@@ -15,7 +15,7 @@ namespace Launcher
         private ListView lvTools;
         private List<ITool> openedTools = new List<ITool>();
 
-        public LauncherForm(CANBoard board)
+        public LauncherForm(CANBoard board, string folder)
         {
             this.board = board;
             lvTools = new ListView();
@@ -25,7 +25,7 @@ namespace Launcher
             lvTools.MultiSelect = false;
             lvTools.Columns.Add("Tool", 260);
             lvTools.Columns.Add("Version", 100);
-            foreach (IToolInformation info in getTools())
+            foreach (IToolInformation info in getTools(folder))
             {
                 ListViewItem item = new ListViewItem(new string[] { info.getName(), info.GetType().Assembly.GetName().Version.ToString() });
                 item.Tag = info;
@@ -39,16 +39,16 @@ namespace Launcher
         }
 
         /// <summary>
-        /// Loads every .dll and .exe in the startup folder, as SelectBoxDialog.getBoards does for
+        /// Loads every .dll and .exe in the folder (the startup folder), as SelectBoxDialog.getBoards does for
         /// drivers, and makes an instance of each IToolInformation type with a parameterless
         /// constructor. A file or type that fails is logged and skipped.
         /// </summary>
-        public static List<IToolInformation> getTools()
+        public static List<IToolInformation> getTools(string folder)
         {
             List<IToolInformation> tools = new List<IToolInformation>();
             List<string> files = new List<string>();
-            files.AddRange(System.IO.Directory.GetFiles(Application.StartupPath, "*.dll"));
-            files.AddRange(System.IO.Directory.GetFiles(Application.StartupPath, "*.exe"));
+            files.AddRange(System.IO.Directory.GetFiles(folder, "*.dll"));
+            files.AddRange(System.IO.Directory.GetFiles(folder, "*.exe"));
             foreach (string file in files)
             {
                 try

@@ -17,7 +17,7 @@ namespace Launcher
             CANBoard board = SelectBoxDialog.getStartetCANBoard(true, "Launcher", typeof(LauncherForm));
             if (board != null)
             {
-                Application.Run(new LauncherForm(board));
+                Application.Run(new LauncherForm(board, Application.StartupPath));
                 // The tools opened by the launcher are closed with it, so the board is free to go.
                 board.free();
             }

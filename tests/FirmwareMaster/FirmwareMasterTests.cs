@@ -79,7 +79,11 @@ namespace Tests.Firmware
                 Bootloader bootloader = new Bootloader(board, 1);
                 Assert.True(bootloader.tryConnectTarget(false, ""));
                 byte[] stored = new SDO(board).getData(1, 0x3001, 0).data;
+                // The next round starts once the firmware has booted, as a user would wait for it.
+                FrameBuffer bootUp = new FrameBuffer(board, FrameBuffer.BufferTypeEn.RXOnly, 0x7FF, 0x701);
                 bootloader.startFirmware();
+                bootUp.PopNext(2000);
+                bootUp.Dispose();
                 // Block transfer sends the file's bytes; expedited sends each line but S0, ending in "\n".
                 string expected = block ? Mhx : string.Concat(Mhx.Split('\n').Skip(1).Where(l => l.Length > 0).Select(l => l + "\n"));
                 Assert.Equal(Encoding.ASCII.GetBytes(expected), stored);

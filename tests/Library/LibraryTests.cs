@@ -14,11 +14,7 @@ namespace Tests.Library
 
         static CANFrame frame(int cobId, params byte[] data)
         {
-            CANFrame f = new CANFrame();
-            f.cobId = cobId;
-            f.length = data.Length;
-            Array.Copy(data, f.data, data.Length);
-            return f;
+            return Tests.Tracer.TracerTests.frame(cobId, data);
         }
 
         [Fact]
