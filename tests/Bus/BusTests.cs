@@ -27,6 +27,8 @@ namespace Tests.Bus
             board = new VCI3Driver().listBoards()[0].createBoard(0);
             board.start(new Baudrate(125));
             sdo = new SDO(board);
+            // Every test starts on a node just booted, whatever an earlier test left it doing.
+            Assert.True(new NMT(board).resetAndWaitForBootup(1, 2000));
         }
 
         public void Dispose()
