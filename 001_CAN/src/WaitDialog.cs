@@ -182,8 +182,8 @@ namespace CAN
     }
 
     /// <summary>
-    /// Shows PleaseWait on a separate thread. The constructor returns only after the form has
-    /// loaded, so form is set before changeText or close.
+    /// Shows PleaseWait on a separate thread. The constructor returns only after the form is
+    /// shown and its message loop runs, so form is set and shown before changeText or close.
     /// </summary>
     public class WaitDialog
     {
@@ -203,7 +203,8 @@ namespace CAN
         public WaitDialog(String text,String applicationName, string applicationVersion, int minimalTimeMs)
         {
             this.text = text;
-            // Starts at 0 with a maximum of 1; form_Load releases it exactly once.
+            // Starts at 0 with a maximum of 1; form_Load has it released exactly once, from the
+            // message loop.
             this.semaphore = new Semaphore(0, 1);
             // E.g. 2000 ms means close waits until 2 s after construction.
             this.minimalEndTime = DateTime.Now.Add(new TimeSpan(0,0,0,0, minimalTimeMs));
@@ -242,7 +243,8 @@ namespace CAN
             form.BringToFront();
             form.Focus();
             form.TopMost = true;
-            semaphore.Release();
+            // Posted, so it runs in the message loop once the form is shown; close() may dispose it then.
+            form.BeginInvoke(new ThreadStart(delegate() { semaphore.Release(); }));
             
         }
 
