@@ -237,6 +237,7 @@ public partial class ProgrammingUnit : UserControl{
 	public void startFullDownload(FinishedNotify notify, string bootloader, string converter, string updateLoader, string firmware, bool blFilesSupportBlockTransfer, int wantedBootloaderVersion){
 		if(bootloaderType!=BootloaderType.PROGRAMMINGUNIT_OBTENIX){
 			MessageBox.Show("Complex Download not implementet for this Bootloader type");
+			notify(false,this);
 			return;
 		}
 
