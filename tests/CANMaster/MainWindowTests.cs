@@ -319,18 +319,30 @@ namespace Tests.CANMasterMain
             Assert.Equal(UpdateResult.Done, graphic.updateValue());
         }
 
+        /// <summary>
+        /// A module with a compile error shows the compiler's messages; the next click, after the
+        /// file was changed, loads and compiles it again instead of running the module that never
+        /// compiled. (Under the test host the user assemblies are not beside the executable, so
+        /// here every compile reports an error.)
+        /// </summary>
         [Fact]
-        public void ScriptButtonShowsTheCompilersMessages()
+        public void ScriptButtonShowsTheCompilersMessagesAndCompilesAgainAfterAnError()
         {
             answerMessageBoxes();
             string module = Path.Combine(dir, "broken.xmlTest");
             File.WriteAllText(module, "<testmodule><title>broken</title><code type=\"partitialCode\">return undefinedName;</code><subtests /></testmodule>");
             Scripter scripter = new Scripter(new Node(board, 1));
+            new Panel().Controls.Add(scripter);
             scripter.setFile(module);
             click(scripter, "Scripter_Click");
             waitFor(() => messages.Count > 0, 2000);
             Assert.StartsWith("Error On Compiling Test Structure. (", messages.Single());
             Assert.Contains("error CS", messages.Single());
+
+            File.WriteAllText(module, "<testmodule><title>fixed</title><code type=\"partitialCode\">return 0;</code><subtests /></testmodule>");
+            click(scripter, "Scripter_Click");
+            waitFor(() => messages.Count > 1, 2000);
+            Assert.StartsWith("Error On Compiling Test Structure. (", messages[1]);
         }
     }
 }

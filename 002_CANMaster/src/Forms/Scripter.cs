@@ -135,15 +135,15 @@ namespace CANMaster.Forms
                     return false;
                 }, new SubModuleItem(new FileName(loadedTestModule.PathToSource))) == true) // true means abort -> error
                 {
+                    loadedTestModule = null;
                     return false;
                 }
             }
             catch(Exception exep)
             {
                 MessageBox.Show("Error On Compiling Test Structure. (" + exep.Message + ")");
-                // After an unexpected error the module is cleared so the next click tries loading
-                // and compiling again. After a compile error inside travers the module stays set,
-                // so later clicks run it without compiling again.
+                // After any error the module is cleared so the next click tries loading and
+                // compiling again.
                 loadedTestModule = null;
                 return false;
             }
@@ -265,13 +265,13 @@ namespace CANMaster.Forms
         private void Scripter_Click(object sender, EventArgs e)
         {
             // A positive interval makes the click toggle the cyclic timer, with the module
-            // compiled on first use. Otherwise a click compiles if needed and then runs the script
-            // once.
+            // compiled on first use or after its file changed. Otherwise a click compiles if
+            // needed and then runs the script once.
             if (interval > 0)
             {
                 if (timer.Enabled == false)
                 {
-                    if (loadedTestModule == null)
+                    if (loadedTestModule == null || !loadedTestModule.isUpToDate())
                     {
                         if (compileScript() == false)
                             return;
@@ -287,7 +287,7 @@ namespace CANMaster.Forms
                 }
                 return;
             }
-            if(loadedTestModule == null)
+            if(loadedTestModule == null || !loadedTestModule.isUpToDate())
             {
                 if (compileScript() == false)
                     return;
