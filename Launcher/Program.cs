@@ -14,6 +14,15 @@ namespace Launcher
         {
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
+            // As the framework does without a handler: an error in a tool's event handler shows the
+            // exception dialog and the tools stay open (Mono would end the process).
+            Application.ThreadException += delegate(object sender, System.Threading.ThreadExceptionEventArgs e)
+            {
+                if (new ThreadExceptionDialog(e.Exception).ShowDialog() == DialogResult.Abort)
+                {
+                    Application.Exit();
+                }
+            };
             CANBoard board = SelectBoxDialog.getStartetCANBoard(true, "Launcher", typeof(LauncherForm));
             if (board != null)
             {
