@@ -112,6 +112,15 @@ namespace Launcher
                     Console.WriteLine(ex.Message);
                 }
             }
+            // Windows a tool opened itself without an owner (CANMaster's tracer) have no message
+            // loop once the launcher's ends, so they are closed too.
+            foreach (Form form in new List<Form>(System.Linq.Enumerable.Cast<Form>(Application.OpenForms)))
+            {
+                if (form != this)
+                {
+                    form.Close();
+                }
+            }
         }
     }
 }

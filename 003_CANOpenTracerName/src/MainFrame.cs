@@ -63,8 +63,12 @@ namespace CANOpenTracerName {
 
 		public void startTracerfromMaster(String edsFiletoSelect) {
 			// The file is looked up under the name the list shows for it, so files missing from
-			// fileNameTable are selected too.
-			comboBox1.SelectedIndex = comboBox1.Items.IndexOf(buildListName(edsFiletoSelect));
+			// fileNameTable are selected too; a view without EDS file (null) or an unlisted file
+			// keeps the current selection.
+			int index = comboBox1.Items.IndexOf(buildListName(edsFiletoSelect ?? ""));
+			if (index >= 0) {
+				comboBox1.SelectedIndex = index;
+			}
 			// Checking the box fires checkBox2_CheckedChanged, which sets Running on the tracer.
 			checkBox2.Checked = true; //start the Tracer
 
