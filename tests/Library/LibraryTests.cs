@@ -41,6 +41,26 @@ namespace Tests.Library
         }
 
         [Fact]
+        public void EdsWithoutFileInfoAndWithAnEmptyValue()
+        {
+            // A key with an empty value must not hide the keys after it, and a file without
+            // FileInfo section is still written as DCF.
+            string text = File.ReadAllText(eds);
+            text = text.Substring(text.IndexOf("[1000]")).Replace("Setpoint\r\n", "Setpoint\r\nLowLimit=\r\n");
+            string input = Path.Combine(WorkingDir.Path, "temp", "noinfo.eds");
+            File.WriteAllText(input, text);
+            ObjectDirectory od = new ObjectDirectory(input);
+            ObjectDirectoryParentEntry setpoint = od.getObject(0x2000);
+            Assert.Equal(2, setpoint.dataLenght);
+            Assert.Equal(200u, setpoint.parameterValue);
+
+            setpoint.parameterValue = 300;
+            string dcf = Path.Combine(WorkingDir.Path, "temp", "noinfo.dcf");
+            Assert.True(od.updateDcfParameterValues(input, dcf));
+            Assert.Contains("LowLimit=\r\nDataType=0x0006\r\nAccessType=rw\r\nDefaultValue=100\r\nParameterValue=300\r\n", File.ReadAllText(dcf));
+        }
+
+        [Fact]
         public void Unsigned32EntriesAreFourBytesLong()
         {
             ObjectDirectory od = new ObjectDirectory(eds);

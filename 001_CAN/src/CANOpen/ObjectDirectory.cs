@@ -269,7 +269,10 @@ namespace CAN.CANOpen
                 modFileInfoSection = modFileInfoSection + "LastEDS=" + Path.GetFileName(inputFile) + "\r\n"; 
             }
       //update parameter
-      fileContent = fileContent.Replace(fileInfoSection, modFileInfoSection);
+      if (fileInfoSection != "")
+      {
+        fileContent = fileContent.Replace(fileInfoSection, modFileInfoSection);
+      }
 
       return fileContent;
     }
@@ -357,7 +360,9 @@ namespace CAN.CANOpen
           // A header line such as "[1018sub2]" splits into one part and a "key=value" line into
           // two; a value that contains '=', '[' or ']' splits into more and is dropped.
           string[] parts = line.Trim().Split(new char[] { '[', ']', '=' }, StringSplitOptions.RemoveEmptyEntries);
-          if (parts.Length == 1)
+          // A key with an empty value, e.g. "DefaultValue=", also splits into one part but is no
+          // header.
+          if (parts.Length == 1 && line.Trim().StartsWith("["))
           {
             //section
             section = parts[0];
