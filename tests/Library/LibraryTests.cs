@@ -172,6 +172,16 @@ namespace Tests.Library
         }
 
         [Fact]
+        public void SegmentedDownloadReleasesItsReceiveBuffer()
+        {
+            DummyCANBoard board = new DummyCANBoard();
+            SDO sdo = new SDO(board);
+            sdo.setTimeout(50);
+            Assert.True(Assert.Throws<SDOException>(() => sdo.segmentTransferDownload(1, 0x2004, 0, new byte[10])).IsTimeout);
+            Assert.Equal(0, board.RxHandlerCounter);
+        }
+
+        [Fact]
         public void SDODataConversions()
         {
             Assert.Equal("78563412", new SDOData(0x12345678u).getHex());

@@ -157,86 +157,93 @@ namespace CAN.CANOpen
         public void segmentTransferDownload(int node, int index, int subIndex, byte[] data)
         {
             FrameBuffer buf = new FrameBuffer(board, FrameBuffer.BufferTypeEn.RXOnly, Int32.MaxValue, node + 0x580);
-            CANFrame msg = new CANFrame();
-            UInt32 segmentPairs = (UInt32)data.Length / 7;
-            UInt32 overhang = (UInt32)data.Length % 7;
-            msg.cobId = node + 0x600;
-            msg.data[0] = 0x21;
-            msg.data[1] = (byte)(index % 256);
-            msg.data[2] = (byte)(index / 256);
-            msg.data[3] = (byte)subIndex;
-            msg.setInt((uint)data.Length, 4);
-            msg.length = 8;
-            msg.extendedFrame = false;
-            board.sendObject(msg);
-
-            CANData ret = buf.PopNextOrZero(timeout);
-
-            if (ret == null)
+            try
             {
-                throw new SDOException("Timeout On SDO Write Segmented SDO. Node: 0x" + node.ToString("X2") + " Item: 0x" + index.ToString("X4") + "-0x" + subIndex.ToString("X2"), true);
-            }
-            switch (ret.data[0])
-            {
-                case SDO.SDO_DOWNLOAD_RESPONSE:
-                    break;
-                case SDO.SDO_ABORT:
-                    throw new SDOException("Abort On SDO PutData. Node: 0x" + node.ToString("X2") + " Item: 0x" + index.ToString("X4") + "-0x" + subIndex.ToString("X2") + " Code: " + SDO.getSDOAbortCode((UInt32)ret.getValue(4, 4)), (UInt32)ret.getValue(4, 4));
-                default:
-                    throw new SDOException("Unknown SDO-Response Command(0x" + ret.data[0].ToString("X2") + "). Node: 0x" + node.ToString("X2") + " Item: 0x" + index.ToString("X4") + "-0x" + subIndex.ToString("X2"), false);
-            }
-
-            UInt32 toggle = 0;
-            for (int i = 0; i < segmentPairs; i++)
-            {
-                msg.data[0] = (byte)(toggle << 4);
-                msg.data[1] = data[0 + (i * 7)];
-                msg.data[2] = data[1 + (i * 7)];
-                msg.data[3] = data[2 + (i * 7)];
-                msg.data[4] = data[3 + (i * 7)];
-                msg.data[5] = data[4 + (i * 7)];
-                msg.data[6] = data[5 + (i * 7)];
-                msg.data[7] = data[6 + (i * 7)];
+                CANFrame msg = new CANFrame();
+                UInt32 segmentPairs = (UInt32)data.Length / 7;
+                UInt32 overhang = (UInt32)data.Length % 7;
+                msg.cobId = node + 0x600;
+                msg.data[0] = 0x21;
+                msg.data[1] = (byte)(index % 256);
+                msg.data[2] = (byte)(index / 256);
+                msg.data[3] = (byte)subIndex;
+                msg.setInt((uint)data.Length, 4);
+                msg.length = 8;
+                msg.extendedFrame = false;
                 board.sendObject(msg);
 
-                ret = buf.PopNextOrZero(timeout);
+                CANData ret = buf.PopNextOrZero(timeout);
 
                 if (ret == null)
                 {
                     throw new SDOException("Timeout On SDO Write Segmented SDO. Node: 0x" + node.ToString("X2") + " Item: 0x" + index.ToString("X4") + "-0x" + subIndex.ToString("X2"), true);
                 }
-                // Each segment must be acknowledged with 0x20 plus the same toggle bit, or the
-                // transfer stops.
+                switch (ret.data[0])
+                {
+                    case SDO.SDO_DOWNLOAD_RESPONSE:
+                        break;
+                    case SDO.SDO_ABORT:
+                        throw new SDOException("Abort On SDO PutData. Node: 0x" + node.ToString("X2") + " Item: 0x" + index.ToString("X4") + "-0x" + subIndex.ToString("X2") + " Code: " + SDO.getSDOAbortCode((UInt32)ret.getValue(4, 4)), (UInt32)ret.getValue(4, 4));
+                    default:
+                        throw new SDOException("Unknown SDO-Response Command(0x" + ret.data[0].ToString("X2") + "). Node: 0x" + node.ToString("X2") + " Item: 0x" + index.ToString("X4") + "-0x" + subIndex.ToString("X2"), false);
+                }
+
+                UInt32 toggle = 0;
+                for (int i = 0; i < segmentPairs; i++)
+                {
+                    msg.data[0] = (byte)(toggle << 4);
+                    msg.data[1] = data[0 + (i * 7)];
+                    msg.data[2] = data[1 + (i * 7)];
+                    msg.data[3] = data[2 + (i * 7)];
+                    msg.data[4] = data[3 + (i * 7)];
+                    msg.data[5] = data[4 + (i * 7)];
+                    msg.data[6] = data[5 + (i * 7)];
+                    msg.data[7] = data[6 + (i * 7)];
+                    board.sendObject(msg);
+
+                    ret = buf.PopNextOrZero(timeout);
+
+                    if (ret == null)
+                    {
+                        throw new SDOException("Timeout On SDO Write Segmented SDO. Node: 0x" + node.ToString("X2") + " Item: 0x" + index.ToString("X4") + "-0x" + subIndex.ToString("X2"), true);
+                    }
+                    // Each segment must be acknowledged with 0x20 plus the same toggle bit, or the
+                    // transfer stops.
+                    if (ret.data[0] != (0x20 | (byte)(toggle << 4)))
+                    {
+                        throw new SDOException("Wrong SDO-Response Command(0x" + ret.data[0].ToString("X2") + "). Node: 0x" + node.ToString("X2") + " Item: 0x" + index.ToString("X4") + "-0x" + subIndex.ToString("X2"), false);
+                    }
+                    toggle ^= 1;
+                }
+
+                // n is the unused byte count in the final frame and the c bit closes the transfer.
+                // With 10 bytes, 3 used, so n=4. When the length is a multiple of 7 this frame carries
+                // no data and n is 7.
+                msg.data[0] = (byte)((toggle << 4) | (7 - (data.Length - (segmentPairs * 7))) << 1 | 1);
+                for (int i = 0; i < overhang; i++)
+                { 
+                    msg.data[1 + i] = data[7 * segmentPairs + i];
+                }
+                // Zero padding so earlier segment bytes are not sent again in unused positions.
+                for (int i = (int)overhang + 1; i < 8; i++)
+                {
+                    msg.data[i] = 0;
+                }
+                board.sendObject(msg);
+
+                ret = buf.PopNextOrZero(timeout);
+                if (ret == null)
+                {
+                    throw new SDOException("Timeout On SDO Write Segmented SDO. Node: 0x" + node.ToString("X2") + " Item: 0x" + index.ToString("X4") + "-0x" + subIndex.ToString("X2"), true);
+                }
                 if (ret.data[0] != (0x20 | (byte)(toggle << 4)))
                 {
-                    throw new SDOException("Wrong SDO-Response Command(0x" + ret.data[0].ToString("X2") + "). Node: 0x" + node.ToString("X2") + " Item: 0x" + index.ToString("X4") + "-0x" + subIndex.ToString("X2"), false);
+                    throw new SDOException("Unknown SDO-Response Command(0x" + ret.data[0].ToString("X2") + "). Node: 0x" + node.ToString("X2") + " Item: 0x" + index.ToString("X4") + "-0x" + subIndex.ToString("X2"), false);
                 }
-                toggle ^= 1;
             }
-
-            // n is the unused byte count in the final frame and the c bit closes the transfer.
-            // With 10 bytes, 3 used, so n=4. When the length is a multiple of 7 this frame carries
-            // no data and n is 7.
-            msg.data[0] = (byte)((toggle << 4) | (7 - (data.Length - (segmentPairs * 7))) << 1 | 1);
-            for (int i = 0; i < overhang; i++)
-            { 
-                msg.data[1 + i] = data[7 * segmentPairs + i];
-            }
-            // Zero padding so earlier segment bytes are not sent again in unused positions.
-            for (int i = (int)overhang + 1; i < 8; i++)
+            finally
             {
-                msg.data[i] = 0;
-            }
-            board.sendObject(msg);
-
-            ret = buf.PopNextOrZero(timeout);
-            if (ret == null)
-            {
-                throw new SDOException("Timeout On SDO Write Segmented SDO. Node: 0x" + node.ToString("X2") + " Item: 0x" + index.ToString("X4") + "-0x" + subIndex.ToString("X2"), true);
-            }
-            if (ret.data[0] != (0x20 | (byte)(toggle << 4)))
-            {
-                throw new SDOException("Unknown SDO-Response Command(0x" + ret.data[0].ToString("X2") + "). Node: 0x" + node.ToString("X2") + " Item: 0x" + index.ToString("X4") + "-0x" + subIndex.ToString("X2"), false);
+                buf.Dispose();
             }
         }
 
