@@ -172,6 +172,23 @@ namespace Tests.Library
         }
 
         [Fact]
+        public void NetscanJ1939ReportsTheSendersOfTheLastScanOnly()
+        {
+            DummyCANBoard board = new DummyCANBoard();
+            Netscan scan = new Netscan(board);
+            ManualResetEvent stop = new ManualResetEvent(false);
+            Thread sender = new Thread(() => { while (!stop.WaitOne(10)) board.fireOnRXCan(frame(0x18FEF105), board); });
+            sender.Start();
+            Assert.True(scan.scanJ1939(200));
+            stop.Set();
+            sender.Join();
+            Assert.True(scan.isOnJ1939Bus(5));
+            Assert.False(scan.scanJ1939(50));
+            Assert.False(scan.isOnJ1939Bus(5));
+            Assert.Equal(0, board.RxHandlerCounter);
+        }
+
+        [Fact]
         public void SegmentedDownloadReleasesItsReceiveBuffer()
         {
             DummyCANBoard board = new DummyCANBoard();

@@ -150,17 +150,19 @@ namespace CAN.CANOpen
         public bool scanJ1939(int listenTimeMs)
         {
             bool anyJ1939 = false;
+            Array.Clear(activeJ1939Nodes, 0, activeJ1939Nodes.Length);
 
             //Scan for j1939 by just listening
             FrameBuffer buff = new FrameBuffer(board, FrameBuffer.BufferTypeEn.RXOnly);
             buff.Clear();
             Thread.Sleep(listenTimeMs);
             CANFrame[] data = buff.PopAll();
+            buff.Dispose();
             foreach (CANFrame obj in data)
             {
-                // Frames with IDs above 0x800 do not fit an 11-bit ID, so they are counted as
+                // Frames with IDs above 0x7FF do not fit an 11-bit ID, so they are counted as
                 // extended J1939 frames.
-                if (obj.cobId > 0x800)
+                if (obj.cobId > 0x7FF)
                 {
                     anyJ1939 = true;
                     //the lowest byte of the ID is the source address of the sender
