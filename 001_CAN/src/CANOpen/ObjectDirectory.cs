@@ -108,7 +108,7 @@ namespace CAN.CANOpen
       // START: update dcf file with actual values
       bool error = true;
       string fileContent;
-      StreamReader sr = new StreamReader(inputFile);
+      StreamReader sr = new StreamReader(inputFile, Encoding.GetEncoding("windows-1250"));
       fileContent = sr.ReadToEnd();
       sr.Close();
 
@@ -154,14 +154,14 @@ namespace CAN.CANOpen
       // write back to file:
       try
       {
-        StreamWriter sw = new StreamWriter(outputFile);
+        StreamWriter sw = new StreamWriter(outputFile, false, Encoding.GetEncoding("windows-1250"));
         sw.Write(fileContent);
         sw.Close();
       }
       catch (Exception ee)
       {
         MessageBox.Show("Error while writing to DCF File.\r\nNo Destination File selected?\r\n\r\n" + ee.Message, "File write Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
-        error = true;
+        error = false;
       }
       // END: update dcf file with actual values
       return error;
