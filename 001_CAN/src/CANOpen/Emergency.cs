@@ -109,7 +109,7 @@ namespace CAN.CANOpen {
 
 			emergencyCodes.AddLast(new EmergencyCodeEntry(0x7000, 0xFF00, "Additional Error"));
 			emergencyCodes.AddLast(new EmergencyCodeEntry(0x7121, 0xFFFF, "Error motor blocked"));
-			emergencyCodes.AddLast(new EmergencyCodeEntry(0x7320, 0xFF00, "Encoder error"));
+			emergencyCodes.AddLast(new EmergencyCodeEntry(0x7320, 0xFFFF, "Encoder error"));
 			emergencyCodes.AddLast(new EmergencyCodeEntry(0x7510, 0xFFFF, "Internal communication error"));
 
 			emergencyCodes.AddLast(new EmergencyCodeEntry(0x8000, 0xFF00, "Monitoring"));

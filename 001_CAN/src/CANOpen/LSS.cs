@@ -308,20 +308,25 @@ namespace CAN.CANOpen {
             // The buffer takes only COB-ID 0x7E4 exactly, with no size limit; it does not check
             // the command byte, so any other 0x7E4 frame in the window also ends up in the result.
             FrameBuffer frameBuffer = new FrameBuffer(board, FrameBuffer.BufferTypeEn.RXOnly, int.MaxValue, 0x7E4);
-            firstByteFilter = command;
+            CANFrame[] responses;
+            try {
+                firstByteFilter = command;
 
-            CANFrame frame = new CANFrame();
-            frame.data[0] = command;
-            frame.length = 8;
-            frame.cobId = 0x7E5;
+                CANFrame frame = new CANFrame();
+                frame.data[0] = command;
+                frame.length = 8;
+                frame.cobId = 0x7E5;
 
-            board.sendObject(frame);
+                board.sendObject(frame);
 
-            //es wird einge Zeit gebraucht, bis alle Nodes geantwortet haben.
-            Thread.Sleep(this.timeout*4);
+                //es wird einge Zeit gebraucht, bis alle Nodes geantwortet haben.
+                Thread.Sleep(this.timeout*4);
 
-            CANFrame[] responses = frameBuffer.PopAll();
-            frameBuffer.Dispose();
+                responses = frameBuffer.PopAll();
+            }
+            finally {
+                frameBuffer.Dispose();
+            }
 
             uint[] result = new uint[responses.Length];
             for (int i = 0; i < responses.Length; i++) {

@@ -268,7 +268,10 @@ namespace CAN.CANOpen.Tools
                 updateLastSpecificError(e.AbortCode);
                 back = false;
             }
-            sr.Close();
+            finally
+            {
+                sr.Close();
+            }
             return back;
         }
 
