@@ -41,6 +41,26 @@ namespace Tests.Library
         }
 
         [Fact]
+        public void EdsWithoutFileInfoAndWithAnEmptyValue()
+        {
+            // A key with an empty value must not hide the keys after it, and a file without
+            // FileInfo section is still written as DCF.
+            string text = File.ReadAllText(eds);
+            text = text.Substring(text.IndexOf("[1000]")).Replace("Setpoint\r\n", "Setpoint\r\nLowLimit=\r\n");
+            string input = Path.Combine(WorkingDir.Path, "temp", "noinfo.eds");
+            File.WriteAllText(input, text);
+            ObjectDirectory od = new ObjectDirectory(input);
+            ObjectDirectoryParentEntry setpoint = od.getObject(0x2000);
+            Assert.Equal(2, setpoint.dataLenght);
+            Assert.Equal(200u, setpoint.parameterValue);
+
+            setpoint.parameterValue = 300;
+            string dcf = Path.Combine(WorkingDir.Path, "temp", "noinfo.dcf");
+            Assert.True(od.updateDcfParameterValues(input, dcf));
+            Assert.Contains("LowLimit=\r\nDataType=0x0006\r\nAccessType=rw\r\nDefaultValue=100\r\nParameterValue=300\r\n", File.ReadAllText(dcf));
+        }
+
+        [Fact]
         public void Unsigned32EntriesAreFourBytesLong()
         {
             ObjectDirectory od = new ObjectDirectory(eds);
@@ -149,6 +169,33 @@ namespace Tests.Library
             Assert.Equal(1, emergency.AvailableFrames);
             GC.KeepAlive(handler);
             emergency.Dispose();
+        }
+
+        [Fact]
+        public void NetscanJ1939ReportsTheSendersOfTheLastScanOnly()
+        {
+            DummyCANBoard board = new DummyCANBoard();
+            Netscan scan = new Netscan(board);
+            ManualResetEvent stop = new ManualResetEvent(false);
+            Thread sender = new Thread(() => { while (!stop.WaitOne(10)) board.fireOnRXCan(frame(0x18FEF105), board); });
+            sender.Start();
+            Assert.True(scan.scanJ1939(200));
+            stop.Set();
+            sender.Join();
+            Assert.True(scan.isOnJ1939Bus(5));
+            Assert.False(scan.scanJ1939(50));
+            Assert.False(scan.isOnJ1939Bus(5));
+            Assert.Equal(0, board.RxHandlerCounter);
+        }
+
+        [Fact]
+        public void SegmentedDownloadReleasesItsReceiveBuffer()
+        {
+            DummyCANBoard board = new DummyCANBoard();
+            SDO sdo = new SDO(board);
+            sdo.setTimeout(50);
+            Assert.True(Assert.Throws<SDOException>(() => sdo.segmentTransferDownload(1, 0x2004, 0, new byte[10])).IsTimeout);
+            Assert.Equal(0, board.RxHandlerCounter);
         }
 
         [Fact]

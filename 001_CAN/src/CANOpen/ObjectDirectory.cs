@@ -108,7 +108,7 @@ namespace CAN.CANOpen
       // START: update dcf file with actual values
       bool error = true;
       string fileContent;
-      StreamReader sr = new StreamReader(inputFile);
+      StreamReader sr = new StreamReader(inputFile, Encoding.GetEncoding("windows-1250"));
       fileContent = sr.ReadToEnd();
       sr.Close();
 
@@ -154,14 +154,14 @@ namespace CAN.CANOpen
       // write back to file:
       try
       {
-        StreamWriter sw = new StreamWriter(outputFile);
+        StreamWriter sw = new StreamWriter(outputFile, false, Encoding.GetEncoding("windows-1250"));
         sw.Write(fileContent);
         sw.Close();
       }
       catch (Exception ee)
       {
         MessageBox.Show("Error while writing to DCF File.\r\nNo Destination File selected?\r\n\r\n" + ee.Message, "File write Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
-        error = true;
+        error = false;
       }
       // END: update dcf file with actual values
       return error;
@@ -269,7 +269,10 @@ namespace CAN.CANOpen
                 modFileInfoSection = modFileInfoSection + "LastEDS=" + Path.GetFileName(inputFile) + "\r\n"; 
             }
       //update parameter
-      fileContent = fileContent.Replace(fileInfoSection, modFileInfoSection);
+      if (fileInfoSection != "")
+      {
+        fileContent = fileContent.Replace(fileInfoSection, modFileInfoSection);
+      }
 
       return fileContent;
     }
@@ -357,7 +360,9 @@ namespace CAN.CANOpen
           // A header line such as "[1018sub2]" splits into one part and a "key=value" line into
           // two; a value that contains '=', '[' or ']' splits into more and is dropped.
           string[] parts = line.Trim().Split(new char[] { '[', ']', '=' }, StringSplitOptions.RemoveEmptyEntries);
-          if (parts.Length == 1)
+          // A key with an empty value, e.g. "DefaultValue=", also splits into one part but is no
+          // header.
+          if (parts.Length == 1 && line.Trim().StartsWith("["))
           {
             //section
             section = parts[0];
