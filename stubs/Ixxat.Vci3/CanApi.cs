@@ -12,6 +12,8 @@ namespace Ixxat.Vci3.Bal.Can
         void Deactivate();
         ICanMessageWriter GetMessageWriter();
         ICanMessageReader GetMessageReader();
+        uint ClockFrequency { get; }
+        uint TimeStampCounterDivisor { get; }
     }
 
     public interface ICanControl : IDisposable
@@ -19,8 +21,6 @@ namespace Ixxat.Vci3.Bal.Can
         void InitLine(CanOperatingModes operatingMode, CanBitrate bitrate);
         void StartLine();
         void StopLine();
-        uint ClockFrequency { get; }
-        uint TimeStampCounterDivisor { get; }
     }
 
     public interface ICanMessageWriter : IDisposable

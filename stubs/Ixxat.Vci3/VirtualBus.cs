@@ -144,16 +144,6 @@ namespace Ixxat.Vci3
             this.port = port;
         }
 
-        public uint ClockFrequency
-        {
-            get { return VirtualPort.CLOCK_FREQUENCY; }
-        }
-
-        public uint TimeStampCounterDivisor
-        {
-            get { return VirtualPort.TIMESTAMP_DIVISOR; }
-        }
-
         public void InitLine(CanOperatingModes operatingMode, CanBitrate bitrate)
         {
             check();
@@ -226,6 +216,16 @@ namespace Ixxat.Vci3
             if (!active) return;
             active = false;
             device.bus.detach(this);
+        }
+
+        public uint ClockFrequency
+        {
+            get { return VirtualPort.CLOCK_FREQUENCY; }
+        }
+
+        public uint TimeStampCounterDivisor
+        {
+            get { return VirtualPort.TIMESTAMP_DIVISOR; }
         }
 
         public ICanMessageWriter GetMessageWriter()

@@ -267,6 +267,31 @@ namespace Tests.Bus
             Assert.Contains("listen only", boards[1].ToString());
         }
 
+        /// <summary>
+        /// A second board on the started channel is not started itself, yet frames reach it and its
+        /// reader goes on receiving.
+        /// </summary>
+        [Fact]
+        public void Vci3BoardReceivesFramesBeforeItsStart()
+        {
+            CANBoard other = new VCI3Driver().listBoards()[0].createBoard(0);
+            int received = 0;
+            CANBoard.onRXCanHandler handler = (frame, sender) => Interlocked.Increment(ref received);
+            other.onRXCan += handler;
+            try
+            {
+                board.sendObject(Tests.Tracer.TracerTests.frame(0x123, 1));
+                board.sendObject(Tests.Tracer.TracerTests.frame(0x124, 2));
+                for (int i = 0; i < 100 && received < 2; i++) Thread.Sleep(20);
+                Assert.Equal(2, received);
+                GC.KeepAlive(handler);
+            }
+            finally
+            {
+                other.free();
+            }
+        }
+
         [Fact]
         public void Vci2BoardSendsOnOneChannelAndReceivesOnTheOther()
         {

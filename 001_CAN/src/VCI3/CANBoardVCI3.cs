@@ -162,9 +162,9 @@ namespace CAN.VCI3
                                 val.length = canMsg[i].DataLength;
                                 // Converts ticks to nanoseconds. The tick rate is ClockFrequency /
                                 // TimeStampCounterDivisor. For example, at a 1 MHz tick rate, 250
-                                // ticks gives 250 * 1e9 / 1e6 = 250000 ns. This uses controller,
-                                // which is null until start() has been called.
-                                val.timestamp = ((ulong)canMsg[i].TimeStamp * 1000000000)/(controller.ClockFrequency / controller.TimeStampCounterDivisor);
+                                // ticks gives 250 * 1e9 / 1e6 = 250000 ns. The channel's own clock
+                                // is used, because controller is null until start() has been called.
+                                val.timestamp = ((ulong)canMsg[i].TimeStamp * 1000000000)/(channel.ClockFrequency / channel.TimeStampCounterDivisor);
                                 val.cobId = (int) canMsg[i].Identifier;
                                 val.extendedFrame= canMsg[i].ExtendedFrameFormat;
 
@@ -234,7 +234,7 @@ namespace CAN.VCI3
                             case CanMsgFrameType.Error:
                                 try
                                 {
-                                    fireOnErrorCan((CAN.CANBoard.CanError)canMsg[i][0], (((ulong)canMsg[i].TimeStamp * 1000000000) / (controller.ClockFrequency / controller.TimeStampCounterDivisor)));   
+                                    fireOnErrorCan((CAN.CANBoard.CanError)canMsg[i][0], (((ulong)canMsg[i].TimeStamp * 1000000000) / (channel.ClockFrequency / channel.TimeStampCounterDivisor)));   
                                 }
                                 catch (Exception e)
                                 {
