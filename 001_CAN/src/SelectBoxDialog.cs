@@ -73,7 +73,9 @@ namespace CAN
             SelectBoxDialog dialog = new SelectBoxDialog(showBaudrate, application, "Version " + System.Reflection.Assembly.GetAssembly(type).GetName().Version.ToString(3));
             if (dialog.ShowDialog() == DialogResult.OK)
             {
-                return dialog.getStartedBoardFromSelection();
+                CANBoard board = dialog.getStartedBoardFromSelection();
+                dialog.Dispose();
+                return board;
             }
             else
             {
@@ -384,8 +386,9 @@ namespace CAN
             {
                 lbBoxes.Items.Add(entry);
             }
-            // Throws if no board was found, because SelectedIndex 0 is not valid on an empty list.
-            lbBoxes.SelectedIndex = 0;
+            // Without a board the list stays unselected and Select disabled.
+            if (entries.Count > 0) lbBoxes.SelectedIndex = 0;
+            else btSelect.Enabled = false;
         }
 
         private void btAbort_Click(object sender, EventArgs e)
@@ -489,9 +492,9 @@ namespace CAN
 
         private void SelectBoxDialog_FormClosed(object sender, FormClosedEventArgs e)
         {
-            // Disposes the form once it closes. getStartetCANBoard reads the selection before this
-            // when OK is chosen.
-            this.Dispose();
+            // Disposes the form once it closes, unless OK was chosen: getStartetCANBoard then reads
+            // the selection first and disposes the form afterwards.
+            if (DialogResult != DialogResult.OK) this.Dispose();
         }
     }
 }

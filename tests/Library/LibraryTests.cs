@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Threading;
+using System.Windows.Forms;
 using CAN;
 using CAN.CANOpen;
 using CAN.Tools;
@@ -79,6 +80,21 @@ namespace Tests.Library
             string file = Path.Combine(WorkingDir.Path, "temp", "libraryTestPrefs.xml");
             prefs.save(file);
             Assert.Contains("<libraryTestList>a,b</libraryTestList>", File.ReadAllText(file));
+        }
+
+        /// <summary>
+        /// The test host's folder holds no board driver, as on a machine without a CAN interface:
+        /// the dialog opens and updates with nothing selected and Select disabled.
+        /// </summary>
+        [Fact]
+        public void BoardDialogWithoutAnyInterfaceOpensWithSelectDisabled()
+        {
+            Assert.Empty(SelectBoxDialog.getBoards(false, "", "", 0));
+            SelectBoxDialog dialog = new SelectBoxDialog(true, "Tests", "Version 0");
+            Tests.Tracer.TracerTests.call(dialog, "btUpdate_Click", dialog, EventArgs.Empty);
+            Assert.Equal(-1, Tests.Tracer.TracerTests.field<ListBox>(dialog, "lbBoxes").SelectedIndex);
+            Assert.False(Tests.Tracer.TracerTests.field<Button>(dialog, "btSelect").Enabled);
+            dialog.Dispose();
         }
 
         [Fact]
