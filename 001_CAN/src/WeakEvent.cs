@@ -184,7 +184,7 @@ namespace CAN
                             {
                                 if (this.criticalItem.next == tmp)
                                 {
-                                    this.criticalItem.next = e0;
+                                    this.criticalItem.next = e0.next;
                                 }
                             }
                         }
@@ -205,13 +205,14 @@ namespace CAN
                             {
                                 if (this.criticalItem.next == tmp)
                                 {
-                                    this.criticalItem.next = e0;
+                                    this.criticalItem.next = e0.next;
                                 }
                             }
                         }
                     }
 
-                    p0 = e0;
+                    // A removed item is no predecessor; p0 stays on the last kept item.
+                    if (p0.next == e0) p0 = e0;
 
                     e0 = e0.next;
                 }
@@ -246,7 +247,7 @@ namespace CAN
                 this.criticalItem = currentItem;
                 System.Threading.Monitor.Exit(this.eventLock);
                 //hier müssen fehler wegen der Threadsicherung abgefangen werden
-                if (this.criticalItem.obj == null)
+                if (currentItem.obj == null)
                 {
                     //statisch
                     try
@@ -254,36 +255,36 @@ namespace CAN
                         // A handler that throws (wrapped in TargetInvocationException) is removed
                         // after the walk. Other reflection errors, such as a wrong argument count,
                         // leave fire with the lock already released.
-                        this.criticalItem.method.Invoke(null, data);
+                        currentItem.method.Invoke(null, data);
                     }
                     catch (TargetInvocationException)
                     {
-                        Console.WriteLine("Problem Static Call: " + this.criticalItem.method+"() Item will be removed");
-                        rechargeList.AddLast(this.criticalItem);
+                        Console.WriteLine("Problem Static Call: " + currentItem.method+"() Item will be removed");
+                        rechargeList.AddLast(currentItem);
                     }
                 }
                 else
                 {
                     // Target is read before IsAlive so the object cannot be collected between the
                     // check and the call.
-                    Object obj = this.criticalItem.obj.Target;
-                    if (this.criticalItem.obj.IsAlive)
+                    Object obj = currentItem.obj.Target;
+                    if (currentItem.obj.IsAlive)
                     {
                         try
                         {
-                            this.criticalItem.method.Invoke(obj, data);
+                            currentItem.method.Invoke(obj, data);
                         }
                         catch (TargetInvocationException)
                         {
-                            Console.WriteLine("Problem Object Call: " + obj+"."+this.criticalItem.method + "() Item will be removed");
-                            rechargeList.AddLast(this.criticalItem);
+                            Console.WriteLine("Problem Object Call: " + obj+"."+currentItem.method + "() Item will be removed");
+                            rechargeList.AddLast(currentItem);
                         }
 
                     }
                     else
                     {
                         //bestätige das löschen
-                        rechargeList.AddLast(this.criticalItem);
+                        rechargeList.AddLast(currentItem);
                         
                     }
                 }
@@ -291,7 +292,7 @@ namespace CAN
                 System.Threading.Monitor.Enter(this.eventLock);
 
                 //gehe zum nächsten Objekt
-                currentItem = this.criticalItem.next;
+                currentItem = currentItem.next;
                 this.criticalItem = null;
             }
             System.Threading.Monitor.Exit(this.eventLock);

@@ -97,6 +97,59 @@ namespace Tests.Library
             dialog.Dispose();
         }
 
+        /// <summary>
+        /// A delegate added twice is removed whole by one remove, outside a fire or from its own
+        /// handler during one.
+        /// </summary>
+        [Fact]
+        public void WeakEventRemovesADelegateAddedTwice()
+        {
+            WeakEvent ev = new WeakEvent();
+            int calls = 0;
+            Action handler = () => calls++;
+            ev.add(handler);
+            ev.add(handler);
+            ev.remove(handler);
+            ev.fire();
+            Assert.Equal(0, calls);
+
+            Action once = null;
+            once = () => { calls++; ev.remove(once); };
+            ev.add(once);
+            ev.add(once);
+            ev.fire();
+            ev.fire();
+            Assert.Equal(1, calls);
+            Assert.Equal(0, ev.RegisteredEvents);
+            GC.KeepAlive(handler);
+        }
+
+        /// <summary>
+        /// A second fire runs while the first waits in its first handler; each calls both handlers.
+        /// </summary>
+        [Fact]
+        public void WeakEventFiredFromTwoThreadsCallsEveryHandlerOnEach()
+        {
+            WeakEvent ev = new WeakEvent();
+            ManualResetEvent secondDone = new ManualResetEvent(false);
+            int firstCalls = 0, lastCalls = 0;
+            Exception error = null;
+            Action last = () => Interlocked.Increment(ref lastCalls);
+            Action first = () => { if (Interlocked.Increment(ref firstCalls) == 1) secondDone.WaitOne(5000); };
+            ev.add(last);
+            ev.add(first);
+            Thread thread = new Thread(() => { try { ev.fire(); } catch (Exception e) { error = e; } });
+            thread.Start();
+            while (Volatile.Read(ref firstCalls) == 0) Thread.Sleep(1);
+            ev.fire();
+            secondDone.Set();
+            Assert.True(thread.Join(5000));
+            Assert.Null(error);
+            Assert.Equal(2, lastCalls);
+            GC.KeepAlive(first);
+            GC.KeepAlive(last);
+        }
+
         [Fact]
         public void FileNameRelativeAndAbsolute()
         {
