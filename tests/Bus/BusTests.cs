@@ -292,6 +292,46 @@ namespace Tests.Bus
             }
         }
 
+        private static void startAndFree(ICANBoardDescription vci2)
+        {
+            CANBoard board = vci2.createBoard(0);
+            board.start(new Baudrate(250));
+            board.free();
+        }
+
+        /// <summary>
+        /// A board freed without start, a board whose selection fails and a board freed earlier,
+        /// each finalized, leave the process and a new board on the same handle working.
+        /// </summary>
+        [Fact]
+        public void Vci2BoardsFreedUnstartedFailedOrEarlierLeaveTheNextOneWorking()
+        {
+            ICANBoardDescription vci2 = new VCI2Driver().listBoards()[0];
+            vci2.createBoard(0).free();
+            Assert.ThrowsAny<Exception>(() => new CANBoardVCI2(7, 0x56, 0));
+            startAndFree(vci2);
+            CANBoard a = vci2.createBoard(0), b = vci2.createBoard(1);
+            int received = 0;
+            CANBoard.onRXCanHandler handler = (frame, sender) => Interlocked.Increment(ref received);
+            b.onRXCan += handler;
+            try
+            {
+                a.start(new Baudrate(250));
+                b.start(new Baudrate(250));
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
+                a.sendObject(Tests.Tracer.TracerTests.frame(0x123, 1));
+                for (int i = 0; i < 100 && received < 1; i++) Thread.Sleep(20);
+                Assert.Equal(1, received);
+                GC.KeepAlive(handler);
+            }
+            finally
+            {
+                a.free();
+                b.free();
+            }
+        }
+
         [Fact]
         public void Vci2BoardSendsOnOneChannelAndReceivesOnTheOther()
         {

@@ -166,13 +166,14 @@ namespace CAN.VCI2
 
                 thread.start();
             } // if(!started)
+            // Set before the CAN line is started, so a start that fails there is not set up twice.
+            started = true;
 
             res = VCIDriver.VCI_StartCan(handle, channel);
 
             if (res <= 0)
                 throw new VCIException("Error on start CAN (" + res + ")");
             
-            started = true;
             // The copy stored in currentBaudrate is passed on, so listeners do not share the
             // caller's object.
             fireOnBaudrateChange(currentBaudrate, oldBaudrate);
@@ -191,15 +192,17 @@ namespace CAN.VCI2
             thread.terminate();
             thread.waitForTermination();
             VCIDriver.VCI_CancelBoard(handle);
+            // The handle may go to the next board, which a second free() would cancel.
+            GC.SuppressFinalize(this);
         }
 
         /// <summary>
-        /// The finalizer calls free(), so free can run twice if it was already called, and it can
-        /// run on the finalizer thread.
+        /// The finalizer calls free() on the finalizer thread for a board that was not freed. A
+        /// board whose constructor threw has no handle and no worker to free.
         /// </summary>
         ~CANBoardVCI2()
         {
-            free();
+            if (thread != null) free();
         }
 
         /// <summary>
@@ -409,8 +412,9 @@ namespace CAN.VCI2
             /// </summary>
             public void waitForTermination()
             {
-                // Join has no timeout. If the worker is blocked, free() blocks too.
-                thread.Join();
+                // Join has no timeout. If the worker is blocked, free() blocks too. A worker that
+                // was never started has nothing to wait for.
+                if (thread.IsAlive) thread.Join();
             }
         } // end class - WorkerThread
         #endregion
