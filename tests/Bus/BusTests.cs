@@ -268,6 +268,20 @@ namespace Tests.Bus
         }
 
         /// <summary>
+        /// Sends count frames from one board and returns how many of them the other received.
+        /// </summary>
+        private static int framesPassed(CANBoard from, CANBoard to, int count)
+        {
+            int received = 0;
+            CANBoard.onRXCanHandler handler = (frame, sender) => Interlocked.Increment(ref received);
+            to.onRXCan += handler;
+            for (int i = 0; i < count; i++) from.sendObject(Tests.Tracer.TracerTests.frame(0x123 + i, (byte)i));
+            for (int i = 0; i < 100 && received < count; i++) Thread.Sleep(20);
+            to.onRXCan -= handler;
+            return received;
+        }
+
+        /// <summary>
         /// A second board on the started channel is not started itself, yet frames reach it and its
         /// reader goes on receiving.
         /// </summary>
@@ -275,16 +289,9 @@ namespace Tests.Bus
         public void Vci3BoardReceivesFramesBeforeItsStart()
         {
             CANBoard other = new VCI3Driver().listBoards()[0].createBoard(0);
-            int received = 0;
-            CANBoard.onRXCanHandler handler = (frame, sender) => Interlocked.Increment(ref received);
-            other.onRXCan += handler;
             try
             {
-                board.sendObject(Tests.Tracer.TracerTests.frame(0x123, 1));
-                board.sendObject(Tests.Tracer.TracerTests.frame(0x124, 2));
-                for (int i = 0; i < 100 && received < 2; i++) Thread.Sleep(20);
-                Assert.Equal(2, received);
-                GC.KeepAlive(handler);
+                Assert.Equal(2, framesPassed(board, other, 2));
             }
             finally
             {
@@ -311,19 +318,13 @@ namespace Tests.Bus
             Assert.ThrowsAny<Exception>(() => new CANBoardVCI2(7, 0x56, 0));
             startAndFree(vci2);
             CANBoard a = vci2.createBoard(0), b = vci2.createBoard(1);
-            int received = 0;
-            CANBoard.onRXCanHandler handler = (frame, sender) => Interlocked.Increment(ref received);
-            b.onRXCan += handler;
             try
             {
                 a.start(new Baudrate(250));
                 b.start(new Baudrate(250));
                 GC.Collect();
                 GC.WaitForPendingFinalizers();
-                a.sendObject(Tests.Tracer.TracerTests.frame(0x123, 1));
-                for (int i = 0; i < 100 && received < 1; i++) Thread.Sleep(20);
-                Assert.Equal(1, received);
-                GC.KeepAlive(handler);
+                Assert.Equal(1, framesPassed(a, b, 1));
             }
             finally
             {
