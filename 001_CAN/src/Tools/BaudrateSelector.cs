@@ -93,13 +93,13 @@ namespace CAN.Tools
         {
             try
             {
-                // BeginInvoke runs the update on the control's UI thread. Failures, such as no
-                // window handle yet, are ignored.
+                // BeginInvoke runs the update on the control's UI thread. Without a window handle
+                // yet it fails, and the box is updated at once instead.
                 this.BeginInvoke(new CANBoard.onBaudrateChangeHandler(baudrateUpdatedOutside), new object[] { b1, b2 });
             }
             catch (Exception)
             {
-                
+                if (!IsHandleCreated) baudrateUpdatedOutside(b1, b2);
             }
         }
     }   

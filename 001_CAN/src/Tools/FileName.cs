@@ -48,10 +48,10 @@ namespace CAN.Tools {
 
 			int l = Path.GetPathRoot(toFolder).Length;
 
-			// The root is cut off and both paths are split on both separator kinds. Parts are
-			// compared exactly, which includes case.
-			string[] pathParts = path.Substring(l).Split(new []{Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar});
-			string[] toFolderParts = toFolder.Substring(l).Split(new []{Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar});
+			// The root is cut off and both paths are split on both separator kinds; a root folder
+			// leaves no part. Parts are compared exactly, which includes case.
+			string[] pathParts = path.Substring(l).Split(new []{Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar}, StringSplitOptions.RemoveEmptyEntries);
+			string[] toFolderParts = toFolder.Substring(l).Split(new []{Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar}, StringSplitOptions.RemoveEmptyEntries);
 			int i;
 
 			for (i = 0; i < pathParts.Length; i++) {
