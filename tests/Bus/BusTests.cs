@@ -267,6 +267,72 @@ namespace Tests.Bus
             Assert.Contains("listen only", boards[1].ToString());
         }
 
+        /// <summary>
+        /// Sends count frames from one board and returns how many of them the other received.
+        /// </summary>
+        private static int framesPassed(CANBoard from, CANBoard to, int count)
+        {
+            int received = 0;
+            CANBoard.onRXCanHandler handler = (frame, sender) => Interlocked.Increment(ref received);
+            to.onRXCan += handler;
+            for (int i = 0; i < count; i++) from.sendObject(Tests.Tracer.TracerTests.frame(0x123 + i, (byte)i));
+            for (int i = 0; i < 100 && received < count; i++) Thread.Sleep(20);
+            to.onRXCan -= handler;
+            return received;
+        }
+
+        /// <summary>
+        /// A second board on the started channel is not started itself, yet frames reach it and its
+        /// reader goes on receiving.
+        /// </summary>
+        [Fact]
+        public void Vci3BoardReceivesFramesBeforeItsStart()
+        {
+            CANBoard other = new VCI3Driver().listBoards()[0].createBoard(0);
+            try
+            {
+                Assert.Equal(2, framesPassed(board, other, 2));
+            }
+            finally
+            {
+                other.free();
+            }
+        }
+
+        private static void startAndFree(ICANBoardDescription vci2)
+        {
+            CANBoard board = vci2.createBoard(0);
+            board.start(new Baudrate(250));
+            board.free();
+        }
+
+        /// <summary>
+        /// A board freed without start, a board whose selection fails and a board freed earlier,
+        /// each finalized, leave the process and a new board on the same handle working.
+        /// </summary>
+        [Fact]
+        public void Vci2BoardsFreedUnstartedFailedOrEarlierLeaveTheNextOneWorking()
+        {
+            ICANBoardDescription vci2 = new VCI2Driver().listBoards()[0];
+            vci2.createBoard(0).free();
+            Assert.ThrowsAny<Exception>(() => new CANBoardVCI2(7, 0x56, 0));
+            startAndFree(vci2);
+            CANBoard a = vci2.createBoard(0), b = vci2.createBoard(1);
+            try
+            {
+                a.start(new Baudrate(250));
+                b.start(new Baudrate(250));
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
+                Assert.Equal(1, framesPassed(a, b, 1));
+            }
+            finally
+            {
+                a.free();
+                b.free();
+            }
+        }
+
         [Fact]
         public void Vci2BoardSendsOnOneChannelAndReceivesOnTheOther()
         {
