@@ -275,22 +275,27 @@ namespace CANOpenTracerName {
 
         /// <summary>
         /// The board is swapped for a dummy while writing, so no live frames arrive; the lock also
-        /// blocks addValue from other threads.
+        /// blocks addValue from other threads. When writing fails the file is closed and the board
+        /// given back before the error reaches the caller, so tracing goes on.
         /// </summary>
         public void saveToFile(string file) {
             CAN.CANBoard tmpBoard = board;
             setBoard(new CAN.DummyCANBoard());
-            lock (dataListLock) {
-                StreamWriter writer = new StreamWriter(file);
+            try {
+                lock (dataListLock) {
+                    StreamWriter writer = new StreamWriter(file);
+                    try {
+                        foreach (CAN.CANFrame data in dataList) {
+                            appendTracerFrameToWriter(data, writer);
 
-                foreach (CAN.CANFrame data in dataList) {
-                    appendTracerFrameToWriter(data, writer);
-
+                        }
+                    } finally {
+                        writer.Close();
+                    }
                 }
-
-                writer.Close();
+            } finally {
+                setBoard(tmpBoard);
             }
-            setBoard(tmpBoard);
         }
 
         void UserControl1_SizeChanged(object sender, EventArgs e) {
@@ -403,8 +408,10 @@ namespace CANOpenTracerName {
             int startPos = 0;
 
             //Draw caption
-            colorizer.drawCaption(g, startPos, this.Width, new Font(Font, FontStyle.Bold));
-            startPos += colorizer.getCaptionHeight(new Font(Font, FontStyle.Bold));
+            using (Font bold = new Font(Font, FontStyle.Bold)) {
+                colorizer.drawCaption(g, startPos, this.Width, bold);
+                startPos += colorizer.getCaptionHeight(bold);
+            }
 
             //Draw every Line
             for (int i = 0; i < count2; i++) {

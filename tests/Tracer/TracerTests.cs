@@ -250,6 +250,24 @@ namespace CANOpenTracerName {
             tool.Close();
             File.Delete(file);
         }
+
+        static string missingFolderFile()
+        {
+            return Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "trace.csv");
+        }
+
+        [Fact]
+        public void TracingGoesOnAfterAFailedExport()
+        {
+            DummyCANBoard board = new DummyCANBoard();
+            CANOpenTracerName.CANOpenTracer tracer = new CANOpenTracerName.CANOpenTracer();
+            tracer.setBoard(board);
+            tracer.Running = true;
+            Assert.ThrowsAny<IOException>(() => tracer.saveToFile(missingFolderFile()));
+            board.fireOnRXCan(frame(0x185, 1), null);
+            Assert.Single(trace(tracer));
+            tracer.Dispose();
+        }
     }
 
     /// <summary>
