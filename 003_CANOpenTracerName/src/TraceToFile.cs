@@ -147,19 +147,31 @@ namespace CANOpenTracerName {
 			bool terminate;
 			Thread thread;
 			TraceToFile traceToFile;
+			StreamWriter writer;
 			public Worker(Queue queue, EventWaitHandle trigger, string fileName, TraceToFile traceToFile) {
 				this.queue = queue;
 				this.trigger = trigger;
 				this.fileName = fileName;
 				this.terminate = false;
 				this.traceToFile = traceToFile;
-				thread = new Thread(run);
+				// A file that cannot be opened or written, or a detector that throws, ends the run:
+				// the frames written so far are kept and the form is told, which stops logging.
+				thread = new Thread(delegate() {
+					try {
+						run();
+					} catch (Exception e) {
+						try {
+							if (writer != null) writer.Close();
+						} catch (IOException) { }
+						traceToFile.BeginInvoke(new LogFailure(traceToFile.logFailure), new object[] { e.Message });
+					}
+				});
 				thread.Start();
 
 			}
 
 			private void run() {
-				StreamWriter writer = new StreamWriter(fileName);
+				writer = new StreamWriter(fileName);
 				int frameNr = 0;
 				// terminate is checked only after a wake-up; closeAndWait sets it before Set so
 				// the loop exits after one more drain.
@@ -269,6 +281,17 @@ namespace CANOpenTracerName {
 			tbLog.AppendText("Logger Event am " + DateTime.Now +"\r\n");
 			tbLog.AppendText("  Frame Nr: " + frameNr + "\r\n");
 			tbLog.AppendText("  Frame Inhalt: " + frame + "\r\n\r\n");
+		}
+
+		delegate void LogFailure(string message);
+
+		/// <summary>
+		/// Runs on the UI thread via BeginInvoke after the worker ended on an error; unticking the
+		/// box detaches the handlers as the user would.
+		/// </summary>
+		void logFailure(string message) {
+			tbLog.AppendText("Logger Fehler am " + DateTime.Now + "\r\n  " + message + "\r\n");
+			checkBox1.Checked = false;
 		}
 
 		#endregion

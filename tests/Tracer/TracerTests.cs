@@ -257,6 +257,39 @@ namespace CANOpenTracerName {
         }
 
         [Fact]
+        public void TraceToFileStopsWhenTheFileCannotBeOpenedOrTheDetectorThrows()
+        {
+            DummyCANBoard board = new DummyCANBoard();
+            TraceToFile tool = new TraceToFile(board);
+            tool.Show();
+            TextBox path = field<TextBox>(tool, "textBox1");
+            CheckBox traceToFile = field<CheckBox>(tool, "checkBox1");
+            // The file's folder does not exist: logging stops and the handlers are detached.
+            path.Text = missingFolderFile();
+            traceToFile.Checked = true;
+            for (int i = 0; i < 100 && traceToFile.Checked; i++) { Application.DoEvents(); Thread.Sleep(50); }
+            Assert.False(traceToFile.Checked);
+            board.fireOnRXCan(frame(0x185, 1), null);
+            Assert.Equal(0, field<int>(tool, "rxFrames"));
+
+            // The detector throws on the second frame: the frames written up to it stay in the file.
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".csv");
+            path.Text = file;
+            AIMS.Libraries.CodeEditor.CodeEditorControl code = field<AIMS.Libraries.CodeEditor.CodeEditorControl>(tool, "tbCode");
+            code.Document.Text = code.Document.Text.Replace("return false;", "if (frameNr == 1) throw new InvalidOperationException(\"detector failed\"); return false;");
+            traceToFile.Checked = true;
+            board.fireOnRXCan(frame(0x185, 1), null);
+            board.fireOnRXCan(frame(0x186, 2), null);
+            board.fireOnRXCan(frame(0x187, 3), null);
+            for (int i = 0; i < 100 && traceToFile.Checked; i++) { Application.DoEvents(); Thread.Sleep(50); }
+            Assert.False(traceToFile.Checked);
+            Assert.Equal("0;185;d;1;01 \n0;186;d;1;02 \n", File.ReadAllText(file).Replace("\r\n", "\n"));
+            Assert.Contains("detector failed", field<TextBox>(tool, "tbLog").Text);
+            tool.Close();
+            File.Delete(file);
+        }
+
+        [Fact]
         public void TracingGoesOnAfterAFailedExport()
         {
             DummyCANBoard board = new DummyCANBoard();
