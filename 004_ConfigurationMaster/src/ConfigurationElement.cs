@@ -77,12 +77,13 @@ namespace ConfigurationMaster
 
             try
             {
-                // An SDO failure is reported in a message box, but the method still returns true.
+                // An SDO failure is reported in a message box and the method returns false.
                 sdo.putData(this.node, 0x1010, 1, 0x65766173u);    // Value = "save" (Save-Befehl)
             }
             catch
             {
                 MessageBox.Show("SDO Error while save to EEPROM", "SDO Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return false;
             }
             return true;
         }
@@ -345,9 +346,9 @@ namespace ConfigurationMaster
                 // The file is closed before parsing, so a parse exception does not keep it open.
                 srIni.Close();							// close File
 
-                // The file value is parsed as hex into 16 bits. A value above 0xFFFF throws an
-                // OverflowException and also ends in the generic catch.
-                deviceTypeInFile = (UInt16)(Convert.ToUInt16(str.Split('=')[1], 16));			// convert to UINT16
+                // The file value is parsed as hex into 32 bits, the width of the product code in
+                // 0x1018 sub 2.
+                deviceTypeInFile = Convert.ToUInt32(str.Split('=')[1], 16);			// convert to UINT32
 
                 // read Device Type out of the modules Object Directory
                 deviceTypeInDevice = sdo.getData(this.node, 0x1018, 0x02).getInt();	// Product Code

@@ -29,8 +29,12 @@ namespace ConfigurationMaster
         private void bUpdateDeviceListe_Click(object sender, EventArgs e)
         {
             // Old rows are removed before the rescan so nodes that left the bus disappear from the
-            // list.
+            // list, and disposed, since a removed control keeps its window handles.
+            Control[] oldRows = new Control[this.pDeviceList.Controls.Count];
+            this.pDeviceList.Controls.CopyTo(oldRows, 0);
             this.pDeviceList.Controls.Clear();
+            foreach (Control oldRow in oldRows)
+                oldRow.Dispose();
             int posTop = 0;
             bool colRow = false;
 
