@@ -115,7 +115,7 @@ public partial class ProgrammingUnit : UserControl{
 
 		switch(blType){
 		case LorsavoBootloaderType.Other:{
-				return false;
+				throw new Exception("No Bootloader");
 			}
 		case LorsavoBootloaderType.Bootloader:{
 				int currentBootloaderVersion=detectLorsavoBootloaderVersion();
@@ -158,9 +158,9 @@ public partial class ProgrammingUnit : UserControl{
 				return false;
 			}
 			// Splits the node id into its low 7 bits and the rest; e.g. node 0x185 gives offset
-			// 0x180 and node 5. The bootloader is then addressed by the 7-bit id until
-			// startFirmware adds the offset back.
-			j1939AdressOffset=node-(node & 127);
+			// 0x180 and node 5. The bootloader is then addressed by the 7-bit id until the offset
+			// is added back; an offset left by Contact Bootloader is kept.
+			j1939AdressOffset+=node-(node & 127);
 			node-=j1939AdressOffset;
 			Thread.Sleep(250);
 			Invoke((ThreadStart)delegate(){ lbState.Text="Update Unit ..."; detectGeneralUnitType(); });
@@ -202,9 +202,10 @@ public partial class ProgrammingUnit : UserControl{
 			Thread.Sleep(300);
 			Invoke((ThreadStart)delegate(){ lbState.Text="Start Firmware ..."; });
 			bootloader.startFirmware();
-			// Restores the full node id after the firmware starts; if an earlier step returned
-			// false, node stays reduced and a second call computes an offset of 0.
+			// Restores the full node id after the firmware starts; a step that returns or fails
+			// earlier has it restored in finally.
 			node+=j1939AdressOffset;
+			j1939AdressOffset=0;
 			Thread.Sleep(1000);
 			Invoke((ThreadStart)delegate(){ getInfos(); });
 
@@ -213,6 +214,9 @@ public partial class ProgrammingUnit : UserControl{
 			Exception e=ex;
 			Invoke((ThreadStart)delegate(){ lbState.Text=e.Message; });
 			return false;
+		}finally{
+			node+=j1939AdressOffset;
+			j1939AdressOffset=0;
 		}
 	}
 
@@ -599,6 +603,7 @@ public partial class ProgrammingUnit : UserControl{
 				// Adds back the offset removed while connecting; it is zero unless a connect
 				// stripped upper bits.
 				node+=j1939AdressOffset;
+				j1939AdressOffset=0;
 				Thread.Sleep(500);
 				getInfos();
 			}catch(Exception ex){

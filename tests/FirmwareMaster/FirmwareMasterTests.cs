@@ -93,5 +93,74 @@ namespace Tests.Firmware
             Assert.Equal(3, log.Length);
             Assert.Contains(";OK;1;49374;Simulated Node;1;2;", log[2]);
         }
+
+        /// <summary>
+        /// A device on the second channel that answers every SDO upload to the node with the value.
+        /// </summary>
+        private static CANBoard device(int node, params byte[] value)
+        {
+            CANBoard other = new VCI3Driver().listBoards()[0].createBoard(1);
+            other.start(new Baudrate(125));
+            other.onRXCan += (frame, sender) =>
+            {
+                if (frame.cobId != 0x600 + node || frame.data[0] != 0x40) return;
+                CANFrame answer = new CANFrame();
+                answer.cobId = 0x580 + node;
+                answer.length = 8;
+                answer.data[0] = 0x43;
+                Array.Copy(frame.data, 1, answer.data, 1, 3);
+                Array.Copy(value, 0, answer.data, 4, 4);
+                other.sendObject(answer);
+            };
+            return other;
+        }
+
+        private bool? run(Action<ProgrammingUnit.FinishedNotify> start, int seconds)
+        {
+            bool? result = null;
+            start((r, u) => result = r);
+            DateTime end = DateTime.Now.AddSeconds(seconds);
+            while (result == null && DateTime.Now < end)
+            {
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+            return result;
+        }
+
+        [Fact]
+        public void StopAfterContactingAUnitAbove127KeepsItsNodeId()
+        {
+            CANBoard other = device(0x85, 0x43, 0x31, 0x32, 0x4C);
+            try
+            {
+                ProgrammingUnit unit = new ProgrammingUnit(board, 0x85);
+                find<Panel>("devices").Controls.Add(unit);
+                // Stop is pressed while the unit is contacted; the download ends after the id was split.
+                Assert.Equal(false, run(notify => { unit.startProgress(notify, "fw.mhx", true); unit.abortProgress(); }, 30));
+                Assert.Equal(0x85, unit.getNodeId());
+            }
+            finally
+            {
+                other.free();
+            }
+        }
+
+        [Fact]
+        public void ComplexDownloadFailsOnABootloaderRecordWithoutItsMarker()
+        {
+            CANBoard other = device(5, 0, 0, 0, 0);
+            ProgrammingUnit unit = new ProgrammingUnit(board, 5);
+            try
+            {
+                find<Panel>("devices").Controls.Add(unit);
+                Assert.Equal(false, run(notify => unit.startFullDownload(notify, "bl.mhx", "co.mhx", "ul.mhx", "fw.mhx", true, 12), 20));
+            }
+            finally
+            {
+                unit.abortProgress();
+                other.free();
+            }
+        }
     }
 }
