@@ -34,7 +34,7 @@ namespace ProgrammingFilesLibrary
 
         public override void readFile(string file)
         {
-            StreamReader read = new StreamReader(file);
+            using StreamReader read = new StreamReader(file);
             // The base added to each data record's 16-bit address. It stays 0 until a type 02 or
             // 04 record sets it.
             uint highAddress = 0x0000; 

@@ -44,7 +44,7 @@ namespace ProgrammingFilesLibrary
 
         public override void readFile(string file)
         {
-            StreamReader read = new StreamReader(file);
+            using StreamReader read = new StreamReader(file);
             String line;
 
             while ((line = read.ReadLine()) != null)
@@ -176,21 +176,21 @@ namespace ProgrammingFilesLibrary
         }
 
         /// <summary>
-        /// Always writes record type 8, with a zero address sized to the preferred type. Example
-        /// for S2: S804000000FB.
+        /// Writes the termination record of the preferred type (S9 for S1, S8 for S2, S7 for S3)
+        /// with a zero address. Example for S2: S804000000FB.
         /// </summary>
         protected override String buildStringEndOfFile(int dataLines)
         {
             switch (preferedRecordType)
             {
                 case RecordType.S1:
-                    return buildLine(8, new byte[2]);
+                    return buildLine(9, new byte[2]);
 
                 case RecordType.S2:
                     return buildLine(8, new byte[3]);
                 
                 case RecordType.S3:
-                    return buildLine(8, new byte[4]);
+                    return buildLine(7, new byte[4]);
             }
 
             throw new InvalidOperationException("Unknown record type");

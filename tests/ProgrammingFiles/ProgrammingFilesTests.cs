@@ -76,6 +76,8 @@ namespace Tests.ProgrammingFiles
             mhx.writeFile(mhxPath);
             // Records of 16 bytes at most that do not cross a 16-byte boundary.
             Assert.Contains("S3150000000000010203040506070809", File.ReadAllText(mhxPath));
+            // Each record type ends with its own termination record: S7 after S3, S9 after S1.
+            Assert.Equal("S70500000000FA", File.ReadAllLines(mhxPath).Last());
 
             ProgrammingFile back = new MHXFile(mhxPath, true);
             Assert.Equal(source.analyseFile(), back.analyseFile());
@@ -85,6 +87,11 @@ namespace Tests.ProgrammingFiles
 
             mhx.setPreferedRecordType(MHXFile.RecordType.S1);
             Assert.Throws<AddressConflictException>(() => mhx.writeFile(write("p.mhx", "")));
+            MHXFile small = new MHXFile(write("d.mhx", "S1070010DEADBEEFB0\n"), true);
+            small.setPreferedRecordType(MHXFile.RecordType.S1);
+            string smallPath = write("q.mhx", "");
+            small.writeFile(smallPath);
+            Assert.Equal(new[] { "S1070010DEADBEEFB0", "S9030000FC" }, File.ReadAllLines(smallPath));
         }
 
         [Fact]
