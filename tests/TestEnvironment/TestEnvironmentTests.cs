@@ -105,5 +105,22 @@ namespace Tests.TestEnvironment
             module.Code = "public class NoTest { }";
             Assert.Throws<ModuleLoadException>(() => module.preCompile(WorkingDir.Path, typeof(TestEnvironmentTests).Assembly.Location));
         }
+
+        [Fact]
+        public void AModuleReloadedWithNewCodeRunsOnlyOnceCompiledAgain()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "te_" + Guid.NewGuid().ToString("N") + ".xmlTest");
+            File.WriteAllText(file, "<testmodule><code type=\"partitialCode\">return 0;</code></testmodule>");
+            var module = new MemoryLoadedTestModule(file);
+            module.preCompile(WorkingDir.Path, typeof(TestEnvironmentTests).Assembly.Location);
+            File.WriteAllText(file, "<testmodule><code type=\"partitialCode\">return 2;</code></testmodule>");
+            module.reload();
+            File.Delete(file);
+            // The old code must not run for the new one.
+            Assert.False(module.isCompiled());
+            Assert.Throws<ExecuteRuntimeException>(() => module.execute(TextWriter.Null, null, null, null, ""));
+            module.preCompile(WorkingDir.Path, typeof(TestEnvironmentTests).Assembly.Location);
+            Assert.Equal(2, module.execute(TextWriter.Null, null, null, new AutoResetEvent(false), ""));
+        }
     }
 }

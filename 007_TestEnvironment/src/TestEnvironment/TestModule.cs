@@ -411,8 +411,9 @@ namespace TestEnvironment
                         default:
                             throw new FormatException("wrong attribute format");
                     }
-                    // testClass is not reset here, so a module compiled earlier stays marked
-                    // compiled after reloading.
+                    // Loaded code drops the instance compiled earlier, as the Code setter does, so
+                    // the module is compiled again before it runs.
+                    testClass = null;
                     code = searchElement.InnerText;
                 }
             }
