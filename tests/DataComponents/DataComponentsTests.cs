@@ -61,10 +61,32 @@ namespace Tests.DataComponents
             Assert.Equal(0, g.MinX);
             Assert.Equal(63 * 2 * Math.PI / 64, g.MaxX);
             Graph[] cycles = g.searchCycles(true);
-            // The leading partial turn is dropped and the trailing one never closes.
+            // The leading partial turn is dropped and the trailing one never closes; a turn starts
+            // with its point at x = 0.
             Assert.Equal(2, cycles.Length);
-            Assert.Equal(65, cycles[0].First().Value);
+            Assert.Equal(new double[] { 64, 127 }, new[] { cycles[0].First().Value, cycles[0].Last().Value });
             Assert.Equal(64, cycles[0].Count());
+            Graph part = new Graph();
+            part.add(1, 0);
+            part.add(2, 0);
+            Assert.Empty(part.searchCycles(true));
+        }
+
+        [Fact]
+        public void YCyclesStartAtTheOverjump()
+        {
+            Graph g = new Graph();
+            // Five Y turns of eight samples each and one more sample.
+            for (int i = 0; i <= 40; i++)
+                g.add(i, (i % 8) * 2 * Math.PI / 8);
+            Graph[] cycles = g.searchYCycles();
+            // The two leading entries and the last complete turn are dropped.
+            Assert.Equal(new[] { 8.0, 16, 24 }, cycles.Select(c => c.First().X));
+            Assert.Equal(new[] { 15.0, 23, 31 }, cycles.Select(c => c.Last().X));
+            Graph oneTurn = new Graph();
+            oneTurn.add(0, 1);
+            oneTurn.add(1, 6);
+            Assert.Empty(oneTurn.searchYCycles());
         }
 
         [Fact]

@@ -290,9 +290,6 @@ namespace DataComponents.Graph
             //Go trough all the points and search for cyclic overjumps
             foreach (Tuppel datanode in this)
             {
-                // X is normalized before it is stored. The stored key therefore always lies in
-                // 0..2PI whatever range the input used.
-                oneCycle.add(radFlipNegativeNumber(datanode.X), datanode.Y);
                 //Create new cycle for cyclic overjumps at the endguides and add old to list of cycles
                 if (ascending && ((oldPhi > 6.1) && (radFlipNegativeNumber(datanode.X) < 0.1)) ||
                     (!ascending && ((oldPhi < 0.1) && (radFlipNegativeNumber(datanode.X) > 6.1))))
@@ -300,11 +297,16 @@ namespace DataComponents.Graph
                     Cycles.Add(oneCycle);
                     oneCycle = new Graph();
                 }
+                // X is normalized before it is stored. The stored key therefore always lies in
+                // 0..2PI whatever range the input used.
+                // The point after an overjump starts the new cycle.
+                oneCycle.add(radFlipNegativeNumber(datanode.X), datanode.Y);
                 //save old value for compare in next run
                 oldPhi = radFlipNegativeNumber(datanode.X);
             }
             //Delete the first cycle because it is incomplete
-            Cycles.RemoveAt(0);
+            if (Cycles.Count > 0)
+                Cycles.RemoveAt(0);
             //Convert into graph array and return it.
             return Cycles.ToArray();
         }
@@ -326,17 +328,20 @@ namespace DataComponents.Graph
             foreach (Tuppel datanode in this)
             {
                 currentpoint = radFlipNegativeNumber(datanode.Y);
-                oneCycle.add(datanode.X, datanode.Y);
                 //Create new cycle for cyclic overjumps at the endguides and add old to list of cycles
                 if (Math.Abs(currentpoint - oldPhi) > (Math.PI)) 
                 {
                     Cycles.Add(oneCycle);
                     oneCycle = new Graph();
                 }
+                // The point after an overjump starts the new cycle.
+                oneCycle.add(datanode.X, datanode.Y);
                 //save old value for compare in next run
                 oldPhi = currentpoint;
             }
-            //Delete the first two cycles because they are incomplete, delete last cycle because it is overcomplete and listing is corrupted
+            //Delete the first two cycles because they are incomplete (the first holds no point), delete last cycle as well
+            if (Cycles.Count < 3)
+                return new Graph[0];
             Cycles.RemoveAt(0);
             Cycles.RemoveAt(0);
             Cycles.RemoveAt(Cycles.Count - 1);
