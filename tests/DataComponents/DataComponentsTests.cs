@@ -173,6 +173,45 @@ namespace Tests.DataComponents
             Assert.Equal(new double[] { 3, 1, 2 }, Enumerable.Range(0, 3).Select(i => editor.getGraph(i)[0]));
         }
 
+        class ClickedEditor : GraphEditor
+        {
+            public void click(int graph, int point)
+            {
+                TimeDiscreteCyclicGraph g = this.getGraph(graph);
+                Point p = this.GraphPointToComponentPoint(new PointF((float)(point * 2 * Math.PI / g.SamplesPerRound), (float)g[point]));
+                this.OnMouseDown(new MouseEventArgs(MouseButtons.Left, 1, p.X, p.Y, 0));
+                this.OnMouseUp(new MouseEventArgs(MouseButtons.Left, 1, p.X, p.Y, 0));
+            }
+
+            /// <summary>Paints the editor and counts the red pixels: the selection box or an error text.</summary>
+            public int redPixels()
+            {
+                using (Bitmap b = new Bitmap(this.Width, this.Height))
+                {
+                    using (Graphics gr = Graphics.FromImage(b))
+                        this.OnPaint(new PaintEventArgs(gr, this.ClientRectangle));
+                    return Enumerable.Range(0, b.Width * b.Height).Count(i => b.GetPixel(i % b.Width, i / b.Width).ToArgb() == Color.Red.ToArgb());
+                }
+            }
+        }
+
+        [Fact]
+        public void SelectionDoesNotOutliveItsGraph()
+        {
+            var editor = new ClickedEditor { Size = new Size(400, 300) };
+            editor.addGraph(new TimeDiscreteCyclicGraph(new double[8]), Color.Blue, "a");
+            editor.addGraph(new TimeDiscreteCyclicGraph(Enumerable.Repeat(0.5, 16).ToArray()), Color.Green, "b");
+            editor.click(1, 12);
+            Assert.NotEqual(0, editor.redPixels());
+            editor.removeGraph(1);
+            Assert.Equal(0, editor.redPixels());
+
+            editor.click(0, 6);
+            editor.clear();
+            editor.addGraph(new TimeDiscreteCyclicGraph(new double[4]), Color.Blue, "c");
+            Assert.Equal(0, editor.redPixels());
+        }
+
         [Fact]
         public void ExportWritesOneSampleALine()
         {

@@ -515,6 +515,8 @@ namespace DataComponents.Graph
             this.datas = new List<Tuppel>[this.graphs.Length];
             for (int i = 0; i < this.graphs.Length; i++)
                 this.datas[i] = this.graphs[i].ToList();
+            // The selection indexes graphs by position, which no longer holds.
+            this.selectedPoint = new KeyValuePair<int, int>(-1, -1);
 
             this.Invalidate();
         }
@@ -529,6 +531,7 @@ namespace DataComponents.Graph
             this.graphs = new TimeDiscreteCyclicGraph[0];
             this.datas = new List<Tuppel>[0];
             this.descriptions = new KeyValuePair<string, Color>[0];
+            this.selectedPoint = new KeyValuePair<int, int>(-1, -1);
             this.Invalidate();
         }
 
