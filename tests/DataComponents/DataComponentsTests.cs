@@ -244,6 +244,31 @@ namespace Tests.DataComponents
             File.Delete(Path.Combine(Application.StartupPath, name));
         }
 
+        [Fact]
+        public void ControlContentSaverWithABadLineAndWithoutForm()
+        {
+            string name = "dataComponentsSaverBadLine.txt";
+            string path = Path.Combine(Application.StartupPath, name);
+            File.WriteAllLines(path, new[] { "text:a", "number:x" });
+            Form form = saverForm(name, out TextBox text, out NumericUpDown number, out CheckBox check);
+            form.Show();
+            Application.DoEvents();
+            Assert.Equal("a", text.Text);
+            number.Value = 3;
+            form.Close();
+            Assert.Equal(new[] { "text:a", "number:3", "check:Unchecked" }, File.ReadAllLines(path));
+
+            // A saver taken off its form no longer saves it.
+            File.Delete(path);
+            var saver = new ControlContentSaver { FileName = name };
+            form = new Form();
+            saver.ParentControl = form;
+            saver.ParentControl = null;
+            form.Show();
+            form.Close();
+            Assert.False(File.Exists(path));
+        }
+
         static Form saverForm(string file, out TextBox text, out NumericUpDown number, out CheckBox check)
         {
             Form form = new Form();

@@ -60,8 +60,11 @@ namespace VisualComponents
                 parentControl = value;
                 // Shown is used rather than Load, so restored values are applied after the form's
                 // own Load handlers have run.
-                parentControl.Shown += parentControl_Load;
-                parentControl.FormClosing += parentControl_FormClosing;
+                if (parentControl != null)
+                {
+                    parentControl.Shown += parentControl_Load;
+                    parentControl.FormClosing += parentControl_FormClosing;
+                }
             }
         }
         public string FileName { get; set; }
@@ -99,10 +102,11 @@ namespace VisualComponents
         {
             // Any failure, such as a missing file on first run, a bad number or an unknown
             // CheckState name, is swallowed. Controls read before the failure keep their restored
-            // values and the rest keep their designer values.
+            // values and the rest keep their designer values. The file is closed in any case.
+            StreamReader sr = null;
             try
             {
-                var sr = new StreamReader(Application.StartupPath + Path.DirectorySeparatorChar + FileName);
+                sr = new StreamReader(Application.StartupPath + Path.DirectorySeparatorChar + FileName);
                 while (true)
                 {
                     var s = sr.ReadLine();
@@ -134,10 +138,14 @@ namespace VisualComponents
                         }
                     }
                 }
-                sr.Close();
             }
             catch (Exception)
             {
+            }
+            finally
+            {
+                if (sr != null)
+                    sr.Close();
             }
         }
 
