@@ -61,10 +61,32 @@ namespace Tests.DataComponents
             Assert.Equal(0, g.MinX);
             Assert.Equal(63 * 2 * Math.PI / 64, g.MaxX);
             Graph[] cycles = g.searchCycles(true);
-            // The leading partial turn is dropped and the trailing one never closes.
+            // The leading partial turn is dropped and the trailing one never closes; a turn starts
+            // with its point at x = 0.
             Assert.Equal(2, cycles.Length);
-            Assert.Equal(65, cycles[0].First().Value);
+            Assert.Equal(new double[] { 64, 127 }, new[] { cycles[0].First().Value, cycles[0].Last().Value });
             Assert.Equal(64, cycles[0].Count());
+            Graph part = new Graph();
+            part.add(1, 0);
+            part.add(2, 0);
+            Assert.Empty(part.searchCycles(true));
+        }
+
+        [Fact]
+        public void YCyclesStartAtTheOverjump()
+        {
+            Graph g = new Graph();
+            // Five Y turns of eight samples each and one more sample.
+            for (int i = 0; i <= 40; i++)
+                g.add(i, (i % 8) * 2 * Math.PI / 8);
+            Graph[] cycles = g.searchYCycles();
+            // The two leading entries and the last complete turn are dropped.
+            Assert.Equal(new[] { 8.0, 16, 24 }, cycles.Select(c => c.First().X));
+            Assert.Equal(new[] { 15.0, 23, 31 }, cycles.Select(c => c.Last().X));
+            Graph oneTurn = new Graph();
+            oneTurn.add(0, 1);
+            oneTurn.add(1, 6);
+            Assert.Empty(oneTurn.searchYCycles());
         }
 
         [Fact]
@@ -151,6 +173,45 @@ namespace Tests.DataComponents
             Assert.Equal(new double[] { 3, 1, 2 }, Enumerable.Range(0, 3).Select(i => editor.getGraph(i)[0]));
         }
 
+        class ClickedEditor : GraphEditor
+        {
+            public void click(int graph, int point)
+            {
+                TimeDiscreteCyclicGraph g = this.getGraph(graph);
+                Point p = this.GraphPointToComponentPoint(new PointF((float)(point * 2 * Math.PI / g.SamplesPerRound), (float)g[point]));
+                this.OnMouseDown(new MouseEventArgs(MouseButtons.Left, 1, p.X, p.Y, 0));
+                this.OnMouseUp(new MouseEventArgs(MouseButtons.Left, 1, p.X, p.Y, 0));
+            }
+
+            /// <summary>Paints the editor and counts the red pixels: the selection box or an error text.</summary>
+            public int redPixels()
+            {
+                using (Bitmap b = new Bitmap(this.Width, this.Height))
+                {
+                    using (Graphics gr = Graphics.FromImage(b))
+                        this.OnPaint(new PaintEventArgs(gr, this.ClientRectangle));
+                    return Enumerable.Range(0, b.Width * b.Height).Count(i => b.GetPixel(i % b.Width, i / b.Width).ToArgb() == Color.Red.ToArgb());
+                }
+            }
+        }
+
+        [Fact]
+        public void SelectionDoesNotOutliveItsGraph()
+        {
+            var editor = new ClickedEditor { Size = new Size(400, 300) };
+            editor.addGraph(new TimeDiscreteCyclicGraph(new double[8]), Color.Blue, "a");
+            editor.addGraph(new TimeDiscreteCyclicGraph(Enumerable.Repeat(0.5, 16).ToArray()), Color.Green, "b");
+            editor.click(1, 12);
+            Assert.NotEqual(0, editor.redPixels());
+            editor.removeGraph(1);
+            Assert.Equal(0, editor.redPixels());
+
+            editor.click(0, 6);
+            editor.clear();
+            editor.addGraph(new TimeDiscreteCyclicGraph(new double[4]), Color.Blue, "c");
+            Assert.Equal(0, editor.redPixels());
+        }
+
         [Fact]
         public void ExportWritesOneSampleALine()
         {
@@ -181,6 +242,31 @@ namespace Tests.DataComponents
             Assert.Equal(CheckState.Indeterminate, check.CheckState);
             form.Dispose();
             File.Delete(Path.Combine(Application.StartupPath, name));
+        }
+
+        [Fact]
+        public void ControlContentSaverWithABadLineAndWithoutForm()
+        {
+            string name = "dataComponentsSaverBadLine.txt";
+            string path = Path.Combine(Application.StartupPath, name);
+            File.WriteAllLines(path, new[] { "text:a", "number:x" });
+            Form form = saverForm(name, out TextBox text, out NumericUpDown number, out CheckBox check);
+            form.Show();
+            Application.DoEvents();
+            Assert.Equal("a", text.Text);
+            number.Value = 3;
+            form.Close();
+            Assert.Equal(new[] { "text:a", "number:3", "check:Unchecked" }, File.ReadAllLines(path));
+
+            // A saver taken off its form no longer saves it.
+            File.Delete(path);
+            var saver = new ControlContentSaver { FileName = name };
+            form = new Form();
+            saver.ParentControl = form;
+            saver.ParentControl = null;
+            form.Show();
+            form.Close();
+            Assert.False(File.Exists(path));
         }
 
         static Form saverForm(string file, out TextBox text, out NumericUpDown number, out CheckBox check)
