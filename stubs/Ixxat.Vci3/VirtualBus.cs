@@ -273,9 +273,14 @@ namespace Ixxat.Vci3
                 set { channel.threshold = value; }
             }
 
+            /// <summary>Frames queued before the event is assigned signal it at once, as later ones do.</summary>
             public void AssignEvent(AutoResetEvent autoResetEvent)
             {
-                lock (channel.fifo) channel.readEvent = autoResetEvent;
+                lock (channel.fifo)
+                {
+                    channel.readEvent = autoResetEvent;
+                    if (channel.fifo.Count >= channel.threshold) autoResetEvent.Set();
+                }
             }
 
             public int ReadMessages(CanMessage[] messages)
