@@ -123,6 +123,17 @@ namespace CANMaster.Forms
             InitializeComponent();
         }
 
+        protected override void Dispose(bool disposing)
+        {
+            // Unsubscribes so the board no longer calls into a disposed control.
+            board.onRXCan -= new CANBoard.onRXCanHandler(board_onRXCan);
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
         /// <summary>
         /// Pair state changes happen under lockObject, which timer1_Tick also takes.
         /// </summary>
@@ -144,9 +155,9 @@ namespace CANMaster.Forms
                 return;
             }
 
-            int chk;
+            long chk;
             UInt64 iVal;
-            int correctNI;
+            long correctNI;
 
             lock (lockObject)
             {
@@ -176,9 +187,9 @@ namespace CANMaster.Forms
                         case State.IRecived:
                             validationCounter = 0;
                             // A zero difference means both halves carry the same value.
-                            chk = (int)(data.getValueInBitResolution(nIConfig.startBit, nIConfig.bitCount) - unvalidatedValue);
+                            chk = (long)(data.getValueInBitResolution(nIConfig.startBit, nIConfig.bitCount) - unvalidatedValue);
                             if (chk < 0) chk = -chk;
-                            if (chk > 0)
+                            if (chk != 0)
                             {
                                 state = State.Error;
                             }
@@ -226,9 +237,9 @@ namespace CANMaster.Forms
                             iVal = ~(data.getValueInBitResolution(iConfig.startBit, iConfig.bitCount));
                             iVal <<= (64 - iConfig.bitCount);
                             iVal >>= (64 - iConfig.bitCount);
-                            correctNI = (int)(iVal - unvalidatedValue);
+                            correctNI = (long)(iVal - unvalidatedValue);
                             if (correctNI < 0) correctNI = -correctNI;
-                            if (correctNI > 0)
+                            if (correctNI != 0)
                             {
                                 state = State.Error;
                             }
@@ -375,9 +386,12 @@ namespace CANMaster.Forms
         /// </summary>
         private void button1_Click(object sender, EventArgs e)
         {
-            state = State.Idle;
-            cycleCounter = 0;
-            validationCounter = 0;
+            lock (lockObject)
+            {
+                state = State.Idle;
+                cycleCounter = 0;
+                validationCounter = 0;
+            }
         }
     }
 }

@@ -1,0 +1,59 @@
+using System;
+using System.Reflection;
+using System.Windows.Forms;
+using CAN;
+using CANMaster.Forms;
+using Xunit;
+
+namespace Tests.CANMaster
+{
+    /// <summary>
+    /// The listener objects of a view on a board that keeps running: frames are fired on a
+    /// DummyCANBoard as the receive thread would.
+    /// </summary>
+    public class ListenerTests
+    {
+        DummyCANBoard board = new DummyCANBoard();
+
+        static CANFrame frame(int cobId, params byte[] data)
+        {
+            CANFrame f = new CANFrame();
+            f.cobId = cobId;
+            f.length = data.Length;
+            Array.Copy(data, f.data, data.Length);
+            return f;
+        }
+
+        static T child<T>(Control control, string name) where T : Control
+        {
+            return (T)control.Controls.Find(name, true)[0];
+        }
+
+        /// <summary>
+        /// A 40-bit SRDO value sent plain and inverted: a pair whose halves differ only in bit 32
+        /// is an error, whichever half comes first; a matching pair is validated.
+        /// </summary>
+        [Fact]
+        public void SRDOPairDifferingAboveBit31IsAnError()
+        {
+            SRDOVisualizer srdo = new SRDOVisualizer(board);
+            srdo.setNonInvertedConfiguration(new SafetyCofiguration { cobId = 0x181, bitCount = 40 });
+            srdo.setInvertedConfiguration(new SafetyCofiguration { cobId = 0x182, bitCount = 40 });
+            CANFrame plain = frame(0x181, 5, 0, 0, 0, 1);
+            CANFrame inverted = frame(0x182, 0xFA, 0xFF, 0xFF, 0xFF, 0xFE);
+            CANFrame invertedOfFive = frame(0x182, 0xFA, 0xFF, 0xFF, 0xFF, 0xFF);
+            CANFrame[][] pairs = { new[] { plain, inverted }, new[] { plain, invertedOfFive }, new[] { invertedOfFive, plain } };
+            string[] shown = new string[pairs.Length];
+            for (int i = 0; i < pairs.Length; i++)
+            {
+                child<Button>(srdo, "button1").PerformClick();
+                board.fireOnRXCan(pairs[i][0], this);
+                board.fireOnRXCan(pairs[i][1], this);
+                typeof(SRDOVisualizer).GetMethod("timer1_Tick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(srdo, new object[] { srdo, EventArgs.Empty });
+                shown[i] = child<Label>(srdo, "lbData").Text;
+            }
+            Assert.Equal(new[] { "0x5", "Error", "Error" }, shown);
+            srdo.Dispose();
+        }
+    }
+}
