@@ -55,5 +55,35 @@ namespace Tests.CANMaster
             Assert.Equal(new[] { "0x5", "Error", "Error" }, shown);
             srdo.Dispose();
         }
+
+        /// <summary>
+        /// A frame that comes before the listener's window exists is not shown, and the listener
+        /// still shows the frames that come once it is on a shown form. Removed listeners leave
+        /// the board.
+        /// </summary>
+        [Fact]
+        public void ListenersShowFramesOnceShownAndLeaveTheBoardWhenDisposed()
+        {
+            int rx = board.RxHandlerCounter, tx = board.TxHandlerCounter;
+            J1939ReadField field = new J1939ReadField(board);
+            field.setCobId(0x18FF0001);
+            field.setByteMask(ulong.MaxValue);
+            field.setCountByte(1);
+            FrameListener listener = new FrameListener(board, -1);
+            board.fireOnRXCan(frame(0x18FF0001, 7), this);
+
+            Form form = new Form();
+            form.Controls.Add(field);
+            form.Controls.Add(listener);
+            form.Show();
+            board.fireOnRXCan(frame(0x18FF0001, 9), this);
+            Application.DoEvents();
+            Assert.Equal("9", child<System.Windows.Forms.TextBox>(field, "tbValue").Text);
+            Assert.Contains("0x18FF0001", child<Label>(listener, "lbCobId").Text);
+
+            form.Close();
+            Assert.Equal(rx, board.RxHandlerCounter);
+            Assert.Equal(tx, board.TxHandlerCounter);
+        }
     }
 }

@@ -114,8 +114,11 @@ namespace CANMaster.Forms {
 				return;
 			}
 			// This handler runs on the board's receive path, so BeginInvoke moves the update onto
-			// the UI thread.
-			this.BeginInvoke(new SyncInvoke(syncInvoke), new object[] { ((CAN.CANData)data).getValueInBitResolution(mapping.startBit, mapping.bitCount) });
+			// the UI thread. A PDO that comes while no window handle exists is not shown.
+			try {
+				this.BeginInvoke(new SyncInvoke(syncInvoke), new object[] { ((CAN.CANData)data).getValueInBitResolution(mapping.startBit, mapping.bitCount) });
+			} catch (InvalidOperationException) {
+			}
 		}
 
 		delegate void SyncInvoke(UInt64 value);
@@ -153,7 +156,7 @@ namespace CANMaster.Forms {
 		#region IDisposable Member
 
 		void IDisposable.Dispose() {
-			this.allowMapping(false);
+			this.Dispose();
 		}
 
 		#endregion

@@ -69,6 +69,18 @@ namespace CANMaster.Forms
             board.onTXCan += new CANBoard.onTXCanHandler(board_onRXTXCan);
         }
 
+        protected override void Dispose(bool disposing)
+        {
+            // Unsubscribes so the board no longer calls into a disposed control.
+            board.onRXCan -= new CANBoard.onRXCanHandler(board_onRXTXCan);
+            board.onTXCan -= new CANBoard.onTXCanHandler(board_onRXTXCan);
+            if (disposing && components != null)
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
         protected virtual bool decide(int id, CANData data)
         {
             return (cobId == -1 || cobId == id);
@@ -76,7 +88,7 @@ namespace CANMaster.Forms
 
         /// <summary>
         /// Bus events may come from a non-UI thread, so drawing is marshalled with BeginInvoke.
-        /// This needs a created window handle.
+        /// This needs a created window handle; a frame that comes while none exists is not shown.
         /// </summary>
         private void board_onRXTXCan(CANFrame data, object sender)
         {
@@ -88,7 +100,13 @@ namespace CANMaster.Forms
 
         private void paintUnsynchronizedCANFrame(CANFrame data)
         {
-            BeginInvoke(new MyDelegate(paintSynchronizedCANFrame), data);
+            try
+            {
+                BeginInvoke(new MyDelegate(paintSynchronizedCANFrame), data);
+            }
+            catch (InvalidOperationException)
+            {
+            }
         }
 
         private delegate void MyDelegate(CANFrame data);

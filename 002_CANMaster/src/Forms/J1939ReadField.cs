@@ -75,9 +75,15 @@ namespace CANMaster.Forms
 
         private void setUnSychronizedTexte(CANFrame data)
         {
-            // Returns at once; the text is set later on the UI thread. BeginInvoke needs the
-            // control's window handle to exist.
-            BeginInvoke(new MyDelegate(setSychronizedText), data);
+            // Returns at once; the text is set later on the UI thread. BeginInvoke needs a
+            // window handle, so a frame that comes while none exists is not shown.
+            try
+            {
+                BeginInvoke(new MyDelegate(setSychronizedText), data);
+            }
+            catch (InvalidOperationException)
+            {
+            }
         }
 
         private void setSychronizedText(CANFrame data)
@@ -292,6 +298,8 @@ namespace CANMaster.Forms
 
         protected override void Dispose(bool disposing)
         {
+            // Unsubscribes so the board no longer calls into a disposed control.
+            board.onRXCan -= new CANBoard.onRXCanHandler(board_onRXTXCan);
             if (disposing && components != null)
             {
                 components.Dispose();
