@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using CAN;
@@ -290,6 +291,25 @@ namespace Tests.CANMaster
             frame = bus.waitFor(0x18FF0002, 1)[0];
             Assert.True(frame.extendedFrame);
             Assert.Equal(new byte[] { 2, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF, 0xFF }, frame.data);
+        }
+
+        /// <summary>
+        /// Enter in the J1939 write field sends the typed decimal value; text that is no such
+        /// value sends nothing and turns purple.
+        /// </summary>
+        [Fact]
+        public void J1939WriteFieldSendsOnlyATypedValue()
+        {
+            J1939WriteField field = get<J1939WriteField>();
+            System.Windows.Forms.TextBox value = child<System.Windows.Forms.TextBox>(field, "tbValue");
+            MethodInfo enter = typeof(J1939WriteField).GetMethod("tbValue_KeyPress", BindingFlags.NonPublic | BindingFlags.Instance);
+            value.Text = "abc";
+            enter.Invoke(field, new object[] { value, new KeyPressEventArgs('\r') });
+            Assert.Empty(bus.waitFor(0x18FF0001, 1));
+            Assert.Equal(Color.Purple, value.ForeColor);
+            value.Text = "300";
+            enter.Invoke(field, new object[] { value, new KeyPressEventArgs('\r') });
+            Assert.Equal(new byte[] { 2, 0x2C, 1, 0, 0, 0, 0, 0 }, bus.waitFor(0x18FF0001, 1)[0].data);
         }
     }
 }

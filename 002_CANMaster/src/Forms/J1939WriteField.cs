@@ -116,11 +116,16 @@ namespace CANMaster.Forms
                 UInt64 msgData = 0;
                 try
                 {
-                    // Only decimal text parses. Empty, non-numeric or out-of-range input sends 0.
+                    // Only decimal text parses. Empty, non-numeric or out-of-range input sends
+                    // nothing and turns the text purple, as a wrong value in the SDO fields.
                     fieldData = Convert.ToUInt64(tbValue.Text);
                 }
                 catch
-                { }
+                {
+                    tbValue.ForeColor = Color.Purple;
+                    return;
+                }
+                tbValue.ForeColor = SystemColors.ControlText;
                 // BitConverter gives little-endian bytes on Windows, so mask[0] is the lowest mask
                 // byte and becomes data[0].
                 byte[] mask = BitConverter.GetBytes(usedByteMask);
