@@ -85,7 +85,8 @@ namespace CANMaster
             // start.
             saveViewsAsDefault();
 
-	    // Guarding is freed last, after the node id and views have been saved.
+	    // Emergency and guarding are freed last, after the node id and views have been saved.
+	    emergency.Dispose();
 	    guarding.free();
 	}
 
@@ -159,14 +160,17 @@ namespace CANMaster
 
 	private void guarding_onGuardingMessage (int nodeId, Guarding.GuardingState state, bool rtr, bool toggleBit) {
 	    // Guarding messages arrive on the board's receive side, not the UI thread; BeginInvoke
-	    // moves the label update onto the UI thread without blocking the sender.
-	    this.BeginInvoke (new Guarding.OnGuardingMessageHandler (guarding_onGuardingMessage_Synchronized), new object[] { nodeId, state, rtr, toggleBit });
+	    // moves the label update onto the UI thread without blocking the sender. It needs the
+	    // window handle, so a message that comes before the window is shown is not displayed.
+	    if (IsHandleCreated)
+		this.BeginInvoke (new Guarding.OnGuardingMessageHandler (guarding_onGuardingMessage_Synchronized), new object[] { nodeId, state, rtr, toggleBit });
 	}
 
 	private void emergency_OnEmergency (int nodeId, byte errorRegister, ushort emergencyCode, byte[] manufactorData) {
 	    // Same marshalling as for guarding; the manufacturer data array is passed on as the same
 	    // reference.
-	    this.BeginInvoke (new Emergency.OnEmergencyMessageHandler (emergency_OnEmergency_Synchronized), new object[] { nodeId, errorRegister, emergencyCode, manufactorData });
+	    if (IsHandleCreated)
+		this.BeginInvoke (new Emergency.OnEmergencyMessageHandler (emergency_OnEmergency_Synchronized), new object[] { nodeId, errorRegister, emergencyCode, manufactorData });
 	}
 
 	private void emergency_OnEmergency_Synchronized (int nodeId, byte errorRegister, ushort emergencyCode, byte[] manufactorData) {
@@ -541,8 +545,8 @@ namespace CANMaster
 		tracer.Location = new Point (this.Location.X, this.Location.Y + this.Height);
 	    }
 
-	    // The tracer is started with the EDS file name of the selected view.
-	    tracer.startTracerfromMaster (Path.GetFileName (tabControl1.SelectedTab.getEDSFileName ()));
+	    // The tracer is started with the EDS file name of the selected view, or none without a view.
+	    tracer.startTracerfromMaster (tabControl1.SelectedTab == null ? null : Path.GetFileName (tabControl1.SelectedTab.getEDSFileName ()));
 	}
 
         private void closeToolStripMenuItem_Click(object sender, EventArgs e)
@@ -710,6 +714,9 @@ namespace CANMaster
 
 	    // Writing needs a DCF imported first; the view set combo box resets dcfEditOD to null.
 	    if (dcfEditOD != null) {
+		if (tabControl1.SelectedTab == null) {
+		    return;
+		}
 		SaveFileDialog saveFileDialog = new SaveFileDialog ();
 		saveFileDialog.Filter = "DCF Files|*.dcf";
 

@@ -281,6 +281,37 @@ namespace Tests.CANMasterMain
             }
         }
 
+        /// <summary>
+        /// Tools > CANOpen Tracer without a view opens the tracer and starts it.
+        /// </summary>
+        [Fact]
+        public void TracerOpensAndRunsWithoutAView()
+        {
+            try
+            {
+                click(master, "tracerToolStripMenuItem_Click");
+                Assert.True(member<CheckBox>(Application.OpenForms.OfType<CANOpenTracerName.MainFrame>().Single(), "checkBox2").Checked);
+            }
+            finally
+            {
+                foreach (Form tracer in Application.OpenForms.OfType<CANOpenTracerName.MainFrame>().ToList()) tracer.Close();
+            }
+        }
+
+        /// <summary>
+        /// A closed window leaves no emergency or guarding listener on the board, which keeps running.
+        /// </summary>
+        [Fact]
+        public void ClosedWindowLeavesNoListenerOnTheBoard()
+        {
+            int rx = board.RxHandlerCounter, tx = board.TxHandlerCounter;
+            global::CANMaster.CANMaster second = open();
+            second.Close();
+            second.Dispose();
+            Assert.Equal(rx, board.RxHandlerCounter);
+            Assert.Equal(tx, board.TxHandlerCounter);
+        }
+
         [Fact]
         public void TenthAddObjectShortcutIsCtrlShiftSpace()
         {
@@ -344,5 +375,6 @@ namespace Tests.CANMasterMain
             waitFor(() => messages.Count > 1, 2000);
             Assert.StartsWith("Error On Compiling Test Structure. (", messages[1]);
         }
+
     }
 }
