@@ -10,6 +10,7 @@ using CAN.CANOpen;
 using CAN.VCI3;
 using CANMaster;
 using CANMaster.Forms;
+using TestEnvironment;
 using Xunit;
 
 namespace Tests.CANMasterMain
@@ -376,5 +377,30 @@ namespace Tests.CANMasterMain
             Assert.StartsWith("Error On Compiling Test Structure. (", messages[1]);
         }
 
+        /// <summary>
+        /// Runs of the Script Button show their log on one tooltip instead of adding a tooltip a
+        /// run (each ToolTip hooks the button's MouseEnter). The module is compiled against bin/.
+        /// </summary>
+        [Fact]
+        public void ScriptButtonRunsKeepOneLogTooltip()
+        {
+            string module = Path.Combine(dir, "log.xmlTest");
+            File.WriteAllText(module, "<testmodule><title>log</title><code type=\"partitialCode\">logging.WriteLine(\"ran\"); return 0;</code><subtests /></testmodule>");
+            MemoryLoadedTestModule loaded = new MemoryLoadedTestModule(module);
+            loaded.preCompile(WorkingDir.Path, typeof(MainWindowTests).Assembly.Location);
+            Scripter scripter = new Scripter(new Node(board, 1));
+            new Panel().Controls.Add(scripter);
+            scripter.setFile(module);
+            typeof(Scripter).GetField("loadedTestModule", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(scripter, loaded);
+            object mouseEnter = typeof(Control).GetField("MouseEnterEvent", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            Func<int> hooks = () => ((System.ComponentModel.EventHandlerList)typeof(System.ComponentModel.Component)
+                .GetProperty("Events", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(scripter))[mouseEnter].GetInvocationList().Length;
+            click(scripter, "Scripter_Click");
+            int afterFirstRun = hooks();
+            click(scripter, "Scripter_Click");
+            click(scripter, "Scripter_Click");
+            Assert.Equal(afterFirstRun, hooks());
+            Assert.Equal(Color.LightGreen, scripter.BackColor);
+        }
     }
 }

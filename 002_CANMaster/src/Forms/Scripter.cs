@@ -37,6 +37,7 @@ namespace CANMaster.Forms
         /// </summary>
         private string description;
         private ToolTip buttoninfo = new ToolTip();
+        private ToolTip runinfo = new ToolTip();
         private int interval;
 
         /// <summary>
@@ -86,9 +87,9 @@ namespace CANMaster.Forms
             }
             catch(Exception exep)
             {
-                // An exception from the run leaves the timer disabled while the title still reads
-                // "(Running)".
+                // An exception from the run leaves the timer disabled, as a failed run does.
                 Console.WriteLine(exep.Message);
+                this.Text = title + " (Stopped)";
             }
         }
 
@@ -229,9 +230,9 @@ namespace CANMaster.Forms
                 { }
 
             })).Start();
-            // The text the scripts wrote is shown as the button's tooltip. A new ToolTip is
-            // created on every run.
-            ToolTip tooltip = new ToolTip();
+            // The text the scripts wrote is shown as the button's tooltip. Every run sets it on
+            // the same ToolTip.
+            ToolTip tooltip = runinfo;
             tooltip.AutoPopDelay = 30000;
             tooltip.InitialDelay = 2000;
             tooltip.SetToolTip(this, writer.ToString());
