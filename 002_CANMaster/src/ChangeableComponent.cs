@@ -178,7 +178,8 @@ namespace CANMaster
             // Items that do not implement IConfiguration fail the cast and only log a message.
             try
             {
-                new GenericDialog((IConfiguration)item).ShowDialog();
+                using (GenericDialog dialog = new GenericDialog((IConfiguration)item))
+                    dialog.ShowDialog();
             }
             catch (Exception) { 
                 Console.WriteLine("Can't Open Editor for "+ item); 
@@ -187,7 +188,8 @@ namespace CANMaster
 
         /// <summary>
         /// Reverses the constructor. The item gets the frame's current bounds shrunk by borderSize
-        /// on each side, the frame's anchor and the frame's z-index, and is enabled again.
+        /// on each side, the frame's anchor and the frame's z-index, and is enabled again. The
+        /// empty frame is then disposed.
         /// </summary>
         public void reConvert()
         {
@@ -209,6 +211,7 @@ namespace CANMaster
             parent.Controls.Add(item);
             parent.Controls.SetChildIndex(item, idx);
             item.Enabled = true;
+            Dispose();
         }
 
         /// <summary>

@@ -89,9 +89,9 @@ namespace CANMaster
 							if (typeof(AbstractObjectFactory).IsAssignableFrom(type))
 							{
 								System.Reflection.ConstructorInfo ctor = type.GetConstructor(new Type[0]);
-								// break stops scanning the rest of the assembly's types, not just
-								// this one, when a type has no parameterless constructor.
-								if (ctor == null) break;
+								// A type without a public parameterless constructor is skipped;
+								// the rest of the assembly's types are still scanned.
+								if (ctor == null) continue;
 								object instance = ctor.Invoke(new object[0]);
 								registerObjectFactory((AbstractObjectFactory)instance);
 							}
@@ -99,7 +99,7 @@ namespace CANMaster
 							if (typeof(AbstractConfigurationHandler).IsAssignableFrom(type))
 							{
 								System.Reflection.ConstructorInfo ctor = type.GetConstructor(new Type[0]);
-								if (ctor == null) break;
+								if (ctor == null) continue;
 								object instance = ctor.Invoke(new object[0]);
 								registerObjectHandler((AbstractConfigurationHandler)instance);
 							}

@@ -17,6 +17,7 @@ namespace CANMaster.Forms {
 		private UInt32 releasedClearMask;
 		private String description;
 		private ToolTip buttoninfo = new ToolTip();
+		private ToolTip objectinfo = new ToolTip();
 		public Command(Node node, ObjectDirectory od) : base(node, od) {
 			
 			InitializeComponent();
@@ -39,7 +40,7 @@ namespace CANMaster.Forms {
 			restorePersistentIndicationColor();
 		}
 		protected override void updateLabels() {
-			ToolTip lTP = new ToolTip();
+			ToolTip lTP = objectinfo;
 			lTP.SetToolTip(this, getObjectName() + "\r\n" + getObjectAddress());
 
 		}
@@ -56,7 +57,6 @@ namespace CANMaster.Forms {
 			this.button1.TabIndex = 0;
 			this.button1.Text = "Command Name";
 			this.button1.UseVisualStyleBackColor = true;
-			this.button1.MouseClick += new System.Windows.Forms.MouseEventHandler(this.button1_MouseUp);
 			this.button1.MouseDown += new System.Windows.Forms.MouseEventHandler(this.button1_MouseDown);
 			this.button1.MouseUp += new System.Windows.Forms.MouseEventHandler(this.button1_MouseUp);
 			// 

@@ -46,12 +46,14 @@ namespace CANMaster.Forms
 
         /// <summary>
         /// The path is stored before the Bitmap is built, so a missing or invalid file throws and
-        /// still leaves the new path stored.
+        /// still leaves the new path stored. The previous Bitmap is released once replaced.
         /// </summary>
         public void setFile(string image)
         {
             this.image = image;
+            System.Drawing.Image old = base.Image;
             base.Image = new Bitmap(image);
+            if (old != null) old.Dispose();
         }
     }
 

@@ -25,6 +25,7 @@ namespace CANMaster.Forms
         private uint fixedStResolution = 1;
         private bool showText = true;
         private uint dynamicStResolution;
+        private ToolTip objectinfo = new ToolTip();
 
 
         public SDOGraphic(Node node, ObjectDirectory od)
@@ -44,8 +45,8 @@ namespace CANMaster.Forms
 
         protected override void updateLabels()
         {
-            // A new ToolTip is created on every call.
-            ToolTip toolTip = new ToolTip();
+            // Every call sets the text on the same ToolTip.
+            ToolTip toolTip = objectinfo;
             toolTip.SetToolTip(this, getObjectName() + "\r\n" + getObjectAddress());
         }
 
@@ -145,7 +146,8 @@ namespace CANMaster.Forms
                     w = h;
                 // The pie starts at 12 o'clock, and showValue 1.0 sweeps a full circle. It is
                 // drawn in a square clipped to the smaller of width and height.
-                e.Graphics.FillPie(new LinearGradientBrush(new Point(0, 0), new Point(w, w), fillColor2, fillColor), new System.Drawing.Rectangle(0, 0, w, w), -90, (float)showValue * 360);
+                using (LinearGradientBrush brush = new LinearGradientBrush(new Point(0, 0), new Point(w, w), fillColor2, fillColor))
+                    e.Graphics.FillPie(brush, new System.Drawing.Rectangle(0, 0, w, w), -90, (float)showValue * 360);
             }
             else
             {
@@ -157,20 +159,23 @@ namespace CANMaster.Forms
                     {
                         if (showValue < 0)
                         {
-                            e.Graphics.FillRectangle(new LinearGradientBrush(new Point(0, 0), new Point(0, h), fillColor2, fillColor), new System.Drawing.Rectangle((int)((1 + showValue) * w / 2), 0, (int)(-showValue / 2 * w), h));
+                            using (LinearGradientBrush brush = new LinearGradientBrush(new Point(0, 0), new Point(0, h), fillColor2, fillColor))
+                                e.Graphics.FillRectangle(brush, new System.Drawing.Rectangle((int)((1 + showValue) * w / 2), 0, (int)(-showValue / 2 * w), h));
                         }
                         else
                         {
-                            e.Graphics.FillRectangle(new LinearGradientBrush(new Point(0, 0), new Point(0, h), fillColor2, fillColor), new System.Drawing.Rectangle((int)(w / 2), 0, (int)(showValue / 2 * w), h));
+                            using (LinearGradientBrush brush = new LinearGradientBrush(new Point(0, 0), new Point(0, h), fillColor2, fillColor))
+                                e.Graphics.FillRectangle(brush, new System.Drawing.Rectangle((int)(w / 2), 0, (int)(showValue / 2 * w), h));
                         }
                     }
-                    e.Graphics.DrawLine(new Pen(Color.Black), (w - 1) / 2, 0, (w - 1) / 2, h - 1);
+                    e.Graphics.DrawLine(Pens.Black, (w - 1) / 2, 0, (w - 1) / 2, h - 1);
                 }
                 else
                 {
                     // An unsigned bar fills from the left in proportion to showValue, taken as
                     // 0..1.
-                    e.Graphics.FillRectangle(new LinearGradientBrush(new Point(0, 0), new Point(0, h), fillColor2, fillColor), new System.Drawing.Rectangle(0, 0, (int)(showValue * w), h));
+                    using (LinearGradientBrush brush = new LinearGradientBrush(new Point(0, 0), new Point(0, h), fillColor2, fillColor))
+                        e.Graphics.FillRectangle(brush, new System.Drawing.Rectangle(0, 0, (int)(showValue * w), h));
                 }
             }
         }

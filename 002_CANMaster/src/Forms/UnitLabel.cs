@@ -12,6 +12,7 @@ namespace CANMaster.Forms
     public class UnitLabel : AbstractSDO, IObjectFunctionality, IConfiguration
     {
         private Label lbValue;
+        private ToolTip objectinfo = new ToolTip();
 
         public UnitLabel(Node node, ObjectDirectory od) : base(node, od)
         {
@@ -44,7 +45,7 @@ namespace CANMaster.Forms
         /// </summary>
         protected override void updateLabels()
         {
-            ToolTip tooltip = new ToolTip();
+            ToolTip tooltip = objectinfo;
             tooltip.SetToolTip(this.lbValue, getObjectName() + "\r\n" + getObjectAddress());
         }
 
