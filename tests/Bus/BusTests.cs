@@ -27,8 +27,13 @@ namespace Tests.Bus
             board = new VCI3Driver().listBoards()[0].createBoard(0);
             board.start(new Baudrate(125));
             sdo = new SDO(board);
-            // Every test starts on a node just booted, whatever an earlier test left it doing.
-            Assert.True(new NMT(board).resetAndWaitForBootup(1, 2000));
+            // Every test starts on a node just booted, whatever an earlier test left it doing. A
+            // node that does not boot frees the board, so the next test can open the channel.
+            if (!new NMT(board).resetAndWaitForBootup(1, 2000))
+            {
+                board.free();
+                Assert.Fail("node 1 sent no boot-up");
+            }
         }
 
         public void Dispose()
