@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using System.Windows.Forms;
 using CAN;
 using CANMaster.Forms;
@@ -17,16 +16,12 @@ namespace Tests.CANMaster
 
         static CANFrame frame(int cobId, params byte[] data)
         {
-            CANFrame f = new CANFrame();
-            f.cobId = cobId;
-            f.length = data.Length;
-            Array.Copy(data, f.data, data.Length);
-            return f;
+            return Tests.Tracer.TracerTests.frame(cobId, data);
         }
 
         static T child<T>(Control control, string name) where T : Control
         {
-            return (T)control.Controls.Find(name, true)[0];
+            return ObjectKindTests.child<T>(control, name);
         }
 
         /// <summary>
@@ -49,7 +44,7 @@ namespace Tests.CANMaster
                 child<Button>(srdo, "button1").PerformClick();
                 board.fireOnRXCan(pairs[i][0], this);
                 board.fireOnRXCan(pairs[i][1], this);
-                typeof(SRDOVisualizer).GetMethod("timer1_Tick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(srdo, new object[] { srdo, EventArgs.Empty });
+                Tests.Tracer.TracerTests.call(srdo, "timer1_Tick", srdo, EventArgs.Empty);
                 shown[i] = child<Label>(srdo, "lbData").Text;
             }
             Assert.Equal(new[] { "0x5", "Error", "Error" }, shown);

@@ -80,7 +80,7 @@ namespace Tests.CANMasterMain
             get { return member<SecTabControl<ObjectPanel>>(master, "tabControl1"); }
         }
 
-        private static void waitFor(Func<bool> condition, int ms)
+        internal static void waitFor(Func<bool> condition, int ms)
         {
             DateTime end = DateTime.Now.AddMilliseconds(ms);
             while (!condition() && DateTime.Now < end)

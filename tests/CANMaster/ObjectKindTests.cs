@@ -117,7 +117,7 @@ namespace Tests.CANMaster
             throw new InvalidOperationException(typeof(T).Name);
         }
 
-        static T child<T>(Control control, string name) where T : Control
+        internal static T child<T>(Control control, string name) where T : Control
         {
             return (T)control.Controls.Find(name, true)[0];
         }

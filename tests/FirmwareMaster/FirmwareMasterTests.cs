@@ -67,12 +67,7 @@ namespace Tests.Firmware
                 // The form stays locked while the unit programs: Stop is usable, Start is not.
                 Assert.True(find<Button>("btStop").Enabled);
                 Assert.False(find<Button>("btStart").Enabled);
-                DateTime end = DateTime.Now.AddSeconds(30);
-                while (!find<Button>("btStart").Enabled && DateTime.Now < end)
-                {
-                    Application.DoEvents();
-                    Thread.Sleep(20);
-                }
+                Tests.CANMasterMain.MainWindowTests.waitFor(() => find<Button>("btStart").Enabled, 30000);
                 Assert.False(unit.isChecked());
 
                 // The firmware runs again; back in the bootloader the node hands out what it stored.
@@ -119,12 +114,7 @@ namespace Tests.Firmware
         {
             bool? result = null;
             start((r, u) => result = r);
-            DateTime end = DateTime.Now.AddSeconds(seconds);
-            while (result == null && DateTime.Now < end)
-            {
-                Application.DoEvents();
-                Thread.Sleep(20);
-            }
+            Tests.CANMasterMain.MainWindowTests.waitFor(() => result != null, seconds * 1000);
             return result;
         }
 

@@ -267,7 +267,7 @@ namespace CANOpenTracerName {
             // The file's folder does not exist: logging stops and the handlers are detached.
             path.Text = missingFolderFile();
             traceToFile.Checked = true;
-            for (int i = 0; i < 100 && traceToFile.Checked; i++) { Application.DoEvents(); Thread.Sleep(50); }
+            Tests.CANMasterMain.MainWindowTests.waitFor(() => !traceToFile.Checked, 5000);
             Assert.False(traceToFile.Checked);
             board.fireOnRXCan(frame(0x185, 1), null);
             Assert.Equal(0, field<int>(tool, "rxFrames"));
@@ -281,7 +281,7 @@ namespace CANOpenTracerName {
             board.fireOnRXCan(frame(0x185, 1), null);
             board.fireOnRXCan(frame(0x186, 2), null);
             board.fireOnRXCan(frame(0x187, 3), null);
-            for (int i = 0; i < 100 && traceToFile.Checked; i++) { Application.DoEvents(); Thread.Sleep(50); }
+            Tests.CANMasterMain.MainWindowTests.waitFor(() => !traceToFile.Checked, 5000);
             Assert.False(traceToFile.Checked);
             Assert.Equal("0;185;d;1;01 \n0;186;d;1;02 \n", File.ReadAllText(file).Replace("\r\n", "\n"));
             Assert.Contains("detector failed", field<TextBox>(tool, "tbLog").Text);
